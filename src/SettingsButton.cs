@@ -1,0 +1,11 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class SettingsButton : BaseButton {
+    private Button _buttonComponent;
+
+    protected override void HandleButtonClicked() {
+        base.HandleButtonClicked();
+        SystemModel.WindowManager.OpenWindow(WindowType.SETTINGS);
+    }
+}
