@@ -103,7 +103,7 @@ public static class Program
     public static void Show()
     {
         Console.WriteLine($"scene {Application.loadedLevelName}, frame {Time.frameCount}");
-        foreach (var go in Engine.SceneObjects.Where(g => g.activeInHierarchy))
+        foreach (var go in Engine.SceneObjects.Where(g => g.activeInHierarchy && g.GetComponentsInParent<Canvas>().All(c => c.enabled)))
         {
             var rt = (RectTransform)go.transform;
             var at = rt.anchorMin != new Vector2(0.5f, 0.5f) ? " anchor " + rt.anchorMin : " at " + (Vector2)go.transform.position;

@@ -38,6 +38,7 @@ public class Bootstrap : MonoBehaviour
 		DG.Tweening.DOTween.Init(false, true, DG.Tweening.LogBehaviour.ErrorsOnly);
 		
 		DisplayVersionInfo();
+		Cheats.Initialise();
     }
 
 	void OnApplicationPause( bool isPaused )
@@ -131,6 +132,7 @@ public class Bootstrap : MonoBehaviour
         // is chosen per platform, and on any other platform, such as the editor, Adjust is never
         // started.
         adjustConfig.environment = AdjustEnvironment.Production;
+        adjustConfig.setAttributionChangedDelegate(AttributionChangedDelegate);
 
         switch (Application.platform)
         {

@@ -348,7 +348,7 @@ public class CombatAnimationController : ICombatAnimationController
 			else
 			{
 				// Get warrior's item drop data for buff
-				WarriorClassData warriorItemData = GameModel.GetWarrior(warriorView.Stats.WarriorName);
+				WarriorModel warriorItemData = GameModel.GetWarrior(warriorView.Stats.WarriorName);
 				buffToSpawn = warriorItemData.BuffDrop;
 			}
 		}

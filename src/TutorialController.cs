@@ -120,7 +120,7 @@ public class TutorialController : MonoBehaviour
 
     bool CanStepBePerformed(TutorialStepData stepData)
     {
-        if (stepData.TargetType == TutorialTargetType.Warrior)
+        if (stepData.TargetType == PointerTargetType.WARRIOR)
             return FindWarrior(stepData.Target as string).Stats.Health > 0;
 
         return true;

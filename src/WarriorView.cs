@@ -27,7 +27,7 @@ public class WarriorView : MonoBehaviour, ITileView
         get { return _warriorDirection;  }
         set {
             _warriorDirection = value;
-            this.SkeletonAnimation.skeleton.FlipX = _warriorDirection == WarriorDirection.Left;
+            this.SkeletonAnimation.skeleton.FlipX = _warriorDirection == WarriorDirection.LEFT;
         }
     }
 

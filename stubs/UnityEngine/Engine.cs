@@ -224,7 +224,7 @@ namespace UnityEngine
                 foreach (var c in go.components.ToList()) DestroyNow(c);
                 go.transform.parent?.children.Remove(go.transform);
                 _roots.Remove(go);
-                go.destroyed = true;
+                go.destroyed = go.transform.destroyed = true;
             }
             else if (obj is Component c)
             {
@@ -456,6 +456,7 @@ namespace UnityEngine
             _pendingScene = null; _mouseTarget = null; _assetDepth = _deferDepth = 0; QuitRequested = false;
             Time.Reset();
             Camera.all.Clear();
+            Resources.texts.Clear();
             Application.isLoadingLevel = false;
             Application.loadedLevelName = string.Empty;
             DG.Tweening.DOTween.KillAll();

@@ -114,14 +114,12 @@ namespace UnityEngine
             if (!includeInactive && !activeInHierarchy) return new T[0];
             return Tree(includeInactive).SelectMany(g => g.components.Where(c => !c.destroyed).OfType<T>()).ToArray();
         }
-        public T GetComponentInParent<T>()
+        public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
+        public T[] GetComponentsInParent<T>()
         {
-            for (var t = transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default;
+            var found = new List<T>();
+            for (var t = transform; t != null; t = t.parent) found.AddRange(t.gameObject.GetComponents<T>());
+            return found.ToArray();
         }
 
         public void SendMessage(string methodName, object value = null)

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's runtime services: Time, Screen, Input, Debug, Application, Resources,
 // assets (TextAsset, Sprite, AudioClip), WWW and asset bundles, yield instructions, GUILayout and attributes.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -95,13 +96,20 @@ namespace UnityEngine
     {
         const string Root = "Assets/Resources/";
 
+        // Like a built game's resources, a text asset keeps what it held when first loaded, even
+        // after its file is deleted; Engine.Reset starts a new build.
+        internal static readonly Dictionary<string, string> texts = new Dictionary<string, string>();
+
         public static Object Load(string path) => Load(path, null);
         public static Object Load(string path, Type type)
         {
             if (type == null || type == typeof(TextAsset))
-                foreach (var file in new[] { path + ".json", path + ".txt", path })
-                    if (File.Exists(Root + file))
-                        return new TextAsset(File.ReadAllText(Root + file)) { name = Path.GetFileNameWithoutExtension(path) };
+            {
+                if (!texts.ContainsKey(path))
+                    foreach (var file in new[] { path + ".json", path + ".txt", path })
+                        if (File.Exists(Root + file)) { texts[path] = File.ReadAllText(Root + file); break; }
+                if (texts.TryGetValue(path, out var text)) return new TextAsset(text) { name = Path.GetFileNameWithoutExtension(path) };
+            }
             if ((type == null || type == typeof(Sprite)) && File.Exists(Root + path + ".png"))
                 return Sprite.FromPng(Path.GetFileName(path), File.ReadAllBytes(Root + path + ".png"));
             if (type == null || type == typeof(GameObject)) return Engine.LoadPrefab(path);

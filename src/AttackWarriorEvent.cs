@@ -1,0 +1,21 @@
+public class AttackWarriorEvent : IEvent
+{
+	public AttackWarriorEvent(WarriorView attacker, GridPos target)
+	{
+		Attacker = attacker;
+		Target = target;
+	}
+
+	public WarriorView Attacker { get; private set; }
+	public GridPos Target { get; private set; }
+
+	public string GetName()
+	{
+		return GetType().ToString();
+	}
+
+	public object GetData()
+	{
+		return new object();
+	}
+}

@@ -1,0 +1,7 @@
+public enum BattleEnvironmentBorderType
+{
+	Top,
+	Left,
+	Right,
+	Bottom
+}

@@ -1,0 +1,5 @@
+public class BattleItemDropData
+{
+	public string dropName;
+	public float dropChance;
+}

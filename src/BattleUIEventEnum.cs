@@ -1,0 +1,5 @@
+public enum BattleUIEventEnum
+{
+	HIDE_WARRIOR_STATUS_BAR,
+	REDUCE_MOVE_PIECES
+}

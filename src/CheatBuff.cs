@@ -1,0 +1,12 @@
+public enum CheatBuff
+{
+    Health,
+    Atk,
+    Poison,
+    Freeze,
+    Bomb,
+    Def,
+    Invincible,
+    Move,
+    Mana
+}

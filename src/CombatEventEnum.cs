@@ -1,0 +1,6 @@
+public enum CombatEventEnum
+{
+	QUEUE_ANIMS,
+	PLAY_ANIMS,
+	END_MOVE
+}

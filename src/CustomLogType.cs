@@ -1,0 +1,4 @@
+public enum CustomLogType
+{
+    BATTLE
+}

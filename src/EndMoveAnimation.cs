@@ -1,0 +1,7 @@
+public class EndMoveAnimation : ICombatAnimationParams
+{
+	public CombatAnimationEnum GetAnimationType()
+	{
+		return CombatAnimationEnum.END_MOVE;
+	}
+}

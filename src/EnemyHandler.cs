@@ -1,0 +1,6 @@
+public enum EnemyHandler
+{
+	Basic,
+	Wolf,
+	WolfBoss
+}

@@ -1,0 +1,5 @@
+public enum EventListenerGroupEnums
+{
+    None,
+    BattleEngine
+}

@@ -1,0 +1,6 @@
+public enum GameState
+{
+    TITLE_SCREEN,
+    META_MAP,
+    IN_BATTLE
+}

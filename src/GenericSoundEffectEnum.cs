@@ -1,0 +1,12 @@
+public enum GenericSoundEffectEnum
+{
+    BREAKABLE,
+    HIT,
+    BLOCK,
+    CRITICAL,
+    HEAL,
+    POISON,
+    FREEZE,
+    TRAP,
+    BUFF
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IBattleEnvironmentView
+{
+	Color CameraTint { get; }
+	BattleDecorationView Decoration { get; }
+}

@@ -1,0 +1,4 @@
+public interface ICombatAnimationParams
+{
+	CombatAnimationEnum GetAnimationType();
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface IEnemyHandler
+{
+	void Init(WarriorView enemy, GridView gridView);
+	void PerformAction(List<WarriorView> alivePlayers);
+}

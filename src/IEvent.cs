@@ -1,0 +1,5 @@
+public interface IEvent
+{
+    string GetName();
+    object GetData();
+}

@@ -1,0 +1,4 @@
+public interface IEventListener
+{
+    bool HandleEvent(IEvent evt);
+}

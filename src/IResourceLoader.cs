@@ -1,0 +1,7 @@
+using System;
+
+public interface IResourceLoader
+{
+    void LoadAsset(Action onLoadComplete, LoadingScreen loadingScreen);
+    float GetLoadProgress();
+}

@@ -1,0 +1,6 @@
+public interface ITileView
+{
+	GridPos CurrentGridPos { get; }
+	TileTypeEnum TileType { get; }
+	void Setup(GridPos gridPos);
+}

@@ -1,0 +1,4 @@
+public class MapNodeTrigger
+{
+    public string node;
+}

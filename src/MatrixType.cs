@@ -1,0 +1,7 @@
+public enum MatrixType
+{
+	WARRIOR_MATRIX,
+	BREAKABLE_MATRIX,
+	WALL_MATRIX,
+	TRAP_MATRIX
+}

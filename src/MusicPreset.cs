@@ -1,0 +1,15 @@
+public enum MusicPreset
+{
+    DEFAULT,
+    LEVEL_END,
+    LEVEL_WAVE1,
+    LEVEL_WAVE2,
+    LEVEL_WAVE3,
+    LEVEL_WAVE4,
+    LEVEL_WAVE5,
+    LEVEL_WAVE6,
+    LEVEL_WAVE7,
+    LEVEL_BATTLE1,
+    LEVEL_BATTLE2,
+    LEVEL_BATTLE3
+}

@@ -1,0 +1,8 @@
+namespace PathFinding
+{
+	public interface INode
+	{
+		int PosX { get; }
+		int PosY { get; }
+	}
+}

@@ -1,0 +1,6 @@
+public enum PointerTargetType
+{
+    WARRIOR,
+    TILE,
+    BUFF
+}

@@ -1,0 +1,7 @@
+public enum SFXOutput
+{
+    UI,
+    SPINE_VOX,
+    SPINE_FOOTSTEPS,
+    GENERIC
+}

@@ -1,0 +1,11 @@
+using SimpleJSON;
+
+public class ServicesParser
+{
+    // {"backendUrl":"...","assetBundlesUrl":"..."}
+    public void ParseServicesData(string json)
+    {
+        JSONNode node = JSON.Parse(json);
+        GameModel.AddServicesModel(new ServicesModel(node["backendUrl"].Value, node["assetBundlesUrl"].Value));
+    }
+}

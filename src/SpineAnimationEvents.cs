@@ -1,0 +1,6 @@
+public enum SpineAnimationEvents
+{
+	TextAnimation,
+	Sfx,
+	SpineAnimation
+}

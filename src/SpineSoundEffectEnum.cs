@@ -1,0 +1,10 @@
+public enum SpineSoundEffectEnum
+{
+    ROAR,
+    SWING,
+    STEP,
+    HURT,
+    DEATH,
+    SHOOT,
+    CAST
+}

@@ -1,0 +1,9 @@
+public enum StatusEffect
+{
+	FROZEN,
+	POISONED,
+	ATTACK_UP,
+	DEFENSE_UP,
+	INVINCIBLE,
+	MOVE_UP
+}

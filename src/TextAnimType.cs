@@ -1,0 +1,10 @@
+public enum TextAnimType
+{
+	Regular,
+	Special,
+	Critical,
+	Blocked,
+	Restored,
+	Counter,
+	Poison
+}

@@ -1,0 +1,5 @@
+public enum TutorialPointer
+{
+    ARROW,
+    DRAG
+}

@@ -1,0 +1,6 @@
+public enum TutorialProgressType
+{
+    BUFF_OBTAINED,
+    WARRIOR_MOVED,
+    SPECIAL_USED
+}

@@ -1,0 +1,12 @@
+public class UpdateBattleStatusEvent : IEvent
+{
+	public string GetName()
+	{
+		return GetType().ToString();
+	}
+
+	public object GetData()
+	{
+		return new object();
+	}
+}

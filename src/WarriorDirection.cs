@@ -1,0 +1,5 @@
+public enum WarriorDirection
+{
+	LEFT,
+	RIGHT
+}

@@ -1,0 +1,5 @@
+public class WaveTrigger
+{
+    public string battleId;
+    public int wave;
+}

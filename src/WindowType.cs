@@ -1,0 +1,7 @@
+public enum WindowType
+{
+    BATTLE_WON,
+    BATTLE_LOST,
+    PARTY_STATUS,
+    SETTINGS
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public struct WindowsStruct
+{
+    public WindowType WindowType;
+    public UIWindow Window;
+}

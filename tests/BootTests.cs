@@ -1,0 +1,53 @@
+// Issue 4: start the game and boot to the map.
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class BootTests
+{
+    [Fact]
+    public void BootsThroughBootstrapToTheTitleWithDataAndANewSave()
+    {
+        TestGame.Boot();
+
+        Assert.Equal("MetaMap", Application.loadedLevelName);
+        Assert.Equal(GameState.TITLE_SCREEN, GameModel.CurrenGameState);
+        Assert.NotNull(TestGame.Find("TitleScreen/PlayButton"));
+        Assert.NotNull(GameModel.GetConversationModel("Tutorial1"));
+        Assert.True(GameModel.Tutorials.ContainsKey("Tutorial1Battle"));
+        Assert.Equal(3, GameModel.LevelDetails.Count);
+        Assert.NotNull(GameModel.StatFactors);
+        Assert.Equal("1.0.0", VersionInfo.VersionString);
+        Assert.Equal(new[] { "Knight", "Archer" }, GameModel.PartyModel.ActivePartyMembers.ConvertAll(m => m.name));
+        Assert.Equal(100, GameModel.CurrencyModel.Gold);
+        Assert.Contains("\"Player_Gold\": \"100\"", File.ReadAllText(Path.Combine(TestGame.SaveDir, "default.json")));
+        var log = TestGame.Log;
+        Assert.True(log.IndexOf("STARTUP") < log.IndexOf("LOAD_STARTED") && log.IndexOf("LOAD_STARTED") < log.IndexOf("LOAD_COMPLETED"), log);
+        Assert.Contains("scheduled", log);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void AMissingLocaleKeyLogsItsErrorAndShowsTheKey()
+    {
+        TestGame.Boot();
+        Assert.Equal("no-such-key", LocalizationManager.GetText("no-such-key"));
+        Assert.Contains("The language key 'no-such-key' could not be found", TestGame.Log);
+    }
+
+    [Fact]
+    public void ASecondStartRestoresGoldNodesAndMusicMute()
+    {
+        TestGame.Boot();
+        GameModel.CurrencyModel.IncrementGold(50, "test");
+        GameModel.SetNodeCompleted("1");
+        SystemModel.AudioManager.ToggleMusic(true);
+
+        TestGame.Boot(keepSave: true);
+
+        Assert.Equal(150, GameModel.CurrencyModel.Gold);
+        Assert.Contains("1", GameModel.CompletedMapNodes);
+        Assert.True(SystemModel.AudioManager.IsMusicMuted);
+        Assert.Contains("[mixer] musicVolume = -80 dB", TestGame.Log);
+    }
+}

@@ -1,0 +1,110 @@
+// Test helper: a fresh game world for each test (statics restored to their first values, engine
+// reset, an empty save folder), booted through the player's own scenes, with the console captured.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public static class TestGame
+{
+    static List<(FieldInfo field, object value, object[] items)> _statics;
+    static readonly string Root = FindRoot();
+    static StringWriter _log = new StringWriter();
+
+    /// <summary>Everything written to the console since the last reset (or ClearLog).</summary>
+    public static string Log => _log.ToString();
+    public static void ClearLog() => _log.GetStringBuilder().Clear();
+    public static string SaveDir { get; private set; }
+
+    static string FindRoot()
+    {
+        var dir = AppContext.BaseDirectory;
+        while (!File.Exists(Path.Combine(dir, "Program.sln"))) dir = Path.GetDirectoryName(dir);
+        return dir;
+    }
+
+    /// <summary>A fresh world. keepSave reuses the current save folder, as a second start would.</summary>
+    public static void Reset(bool keepSave = false)
+    {
+        Directory.SetCurrentDirectory(Root);
+        if (!keepSave || SaveDir == null) SaveDir = Directory.CreateTempSubdirectory("save").FullName;
+        Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", SaveDir);
+        if (_statics == null) Snapshot(); else Restore();
+        Engine.Reset();
+        UnityEngine.Random.InitState(7);
+        _log = new StringWriter();
+        Console.SetOut(_log);
+    }
+
+    /// <summary>Resets, starts the player's Bootstrap scene and runs frames until the map is up.</summary>
+    public static void Boot(bool keepSave = false)
+    {
+        Reset(keepSave);
+        Program.Start();
+        Until(() => Application.loadedLevelName == "MetaMap" && GameObject.Find("MetaMap") != null, 2000);
+        Frames(60);
+    }
+
+    public static void Frames(int n) { while (n-- > 0) Engine.Frame(); }
+
+    /// <summary>Runs frames until the condition holds; fails the test after max frames.</summary>
+    public static void Until(Func<bool> condition, int max = 3000)
+    {
+        for (int i = 0; !condition(); i++)
+        {
+            Assert.True(i < max, "timed out; log tail:\n" + string.Join("\n", Log.Split('\n').TakeLast(25)));
+            Engine.Frame();
+        }
+    }
+
+    public static void Run(params string[] commands)
+    {
+        foreach (var c in commands) Program.Run(c);
+    }
+
+    public static GameObject Find(string nameOrPath) => Program.Find(nameOrPath);
+    public static T Get<T>(object target, string field) =>
+        (T)target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(target);
+
+    static IEnumerable<FieldInfo> StaticFields() =>
+        new[] { typeof(GameModel).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes())
+            .Where(t => !t.ContainsGenericParameters)
+            .SelectMany(t => t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            .Where(f => !f.IsLiteral);
+
+    // Static constructors cannot run twice, so their results are recorded once and put back later.
+    static void Snapshot()
+    {
+        foreach (var t in new[] { typeof(GameModel).Assembly, typeof(Engine).Assembly }.SelectMany(a => a.GetTypes()).Where(t => !t.ContainsGenericParameters))
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+        _statics = StaticFields().Select(f =>
+        {
+            var v = f.GetValue(null);
+            object[] items = v is IDictionary d ? Entries(d).ToArray()
+                : v is IList l && !(v is Array) ? l.Cast<object>().ToArray() : null;
+            return (f, v, items);
+        }).ToList();
+    }
+
+    static IEnumerable<object> Entries(IDictionary d)
+    {
+        for (var e = d.GetEnumerator(); e.MoveNext();) yield return e.Entry;
+    }
+
+    static void Restore()
+    {
+        foreach (var (field, value, items) in _statics)
+        {
+            if (value is IDictionary d) { d.Clear(); foreach (DictionaryEntry e in items) d[e.Key] = e.Value; }
+            else if (value is IList l && items != null) { l.Clear(); foreach (var i in items) l.Add(i); }
+            else if (value != null && value.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear && !(value is Array)) clear.Invoke(value, null);
+            if (!field.IsInitOnly) field.SetValue(null, value);
+        }
+    }
+}
