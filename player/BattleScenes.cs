@@ -29,15 +29,8 @@ public static class BattleScenes
         Engine.Scenes["Battle"] = BattleScene;
     }
 
-    static T Wire<T>(T target, params object[] fieldsAndValues)
-    {
-        for (int i = 0; i < fieldsAndValues.Length; i += 2) Build.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
-        return target;
-    }
-
     static Sprite TileSprite(string name) => new Sprite(name, new Vector2(GameModel.TileSize, GameModel.TileSize), new Vector2(0.5f, 0f));
     static AnimationEvent At(float time, string function, string parameter = null) => new AnimationEvent { time = time, functionName = function, stringParameter = parameter };
-    static Text Label(Button button) => button.transform.Find("Label").GetComponent<Text>();
 
     static void BattleScene()
     {
@@ -46,11 +39,11 @@ public static class BattleScenes
         camera.AddComponent<CameraUtils>().padding = 100;
 
         var view = Build.Obj("BattleView", null, typeof(BattleView)).GetComponent<BattleView>();
-        Wire(view, "bordersContainer", Build.Obj("Borders", view.transform), "shadowsContainer", Build.Obj("Shadows", view.transform),
+        Build.Set(view, "bordersContainer", Build.Obj("Borders", view.transform), "shadowsContainer", Build.Obj("Shadows", view.transform),
             "lightOverlayContainer", Build.Obj("LightOverlays", view.transform));
 
         var grid = Build.Obj("GridView", null, typeof(GridView)).GetComponent<GridView>();
-        Wire(grid, "floorPrefab", _floor, "wallPrefab", _wall, "trapPrefab", _trap, "breakablePrefab", _breakable, "highlightPrefab", _highlight,
+        Build.Set(grid, "floorPrefab", _floor, "wallPrefab", _wall, "trapPrefab", _trap, "breakablePrefab", _breakable, "highlightPrefab", _highlight,
             "floorTiles", new[] { new FloorTile { sprite = TileSprite("grass") }, new FloorTile { sprite = TileSprite("stone") } },
             "wallTile", new WallTile { blocksLineOfSight = true, sprite = TileSprite("wall") },
             "trapTile", new TrapTile { inactiveSprite = TileSprite("trap_closed"), activeSprite = TileSprite("trap_sprung") },
@@ -60,12 +53,12 @@ public static class BattleScenes
         var sfx = Build.Obj("BattleSFX", null, typeof(BattleSFX));
         var generic = Build.Obj("GenericSoundEffect", sfx.transform);
         foreach (GenericSoundEffectEnum effect in Enum.GetValues(typeof(GenericSoundEffectEnum)))
-            Wire(Build.Obj(effect.ToString(), generic.transform).AddComponent<GenericSoundEffect>(), "soundEffectEnum", effect, "output", SFXOutput.GENERIC,
+            Build.Set(Build.Obj(effect.ToString(), generic.transform).AddComponent<GenericSoundEffect>(), "soundEffectEnum", effect, "output", SFXOutput.GENERIC,
                 "sounds", new[] { new AudioClip("battle_" + effect.ToString().ToLower()) });
         var spine = SpineSounds(sfx.transform, "battle");
-        Wire(sfx.GetComponent<BattleSFX>(), "frontEndSoundEffects", generic, "spineEndSoundEffects", spine);
+        Build.Set(sfx.GetComponent<BattleSFX>(), "frontEndSoundEffects", generic, "spineEndSoundEffects", spine);
 
-        Wire(Build.Obj("BattleEngine", null, typeof(BattleEngine)).GetComponent<BattleEngine>(), "battleView", view, "gridView", grid,
+        Build.Set(Build.Obj("BattleEngine", null, typeof(BattleEngine)).GetComponent<BattleEngine>(), "battleView", view, "gridView", grid,
             "battleUIView", _battleUI.GetComponent<BattleUIView>(), "battleSFX", sfx.GetComponent<BattleSFX>());
     }
 
@@ -73,7 +66,7 @@ public static class BattleScenes
     {
         var group = Build.Obj("SpineSoundEffect", parent);
         foreach (SpineSoundEffectEnum effect in Enum.GetValues(typeof(SpineSoundEffectEnum)))
-            Wire(Build.Obj(effect.ToString(), group.transform).AddComponent<SpineSoundEffect>(), "soundEffectEnum", effect,
+            Build.Set(Build.Obj(effect.ToString(), group.transform).AddComponent<SpineSoundEffect>(), "soundEffectEnum", effect,
                 "output", effect == SpineSoundEffectEnum.STEP ? SFXOutput.SPINE_FOOTSTEPS : SFXOutput.SPINE_VOX,
                 "sounds", new[] { new AudioClip(owner + "_" + effect.ToString().ToLower()) });
         return group;
@@ -90,14 +83,14 @@ public static class BattleScenes
         var movePieces = Enumerable.Range(1, 3).Select(i => Build.Image("MovePiece" + i, t)).ToArray();
         var statusGroup = Engine.Prefab(null, group =>
         {
-            var status = Wire(group.AddComponent<TurnStatusGroup>(), "turnText", Build.Text("TurnText", group.transform), "waveText", Build.Text("WaveText", group.transform));
+            var status = Build.Set(group.AddComponent<TurnStatusGroup>(), "turnText", Build.Text("TurnText", group.transform), "waveText", Build.Text("WaveText", group.transform));
             status.animator = group.AddComponent<Animator>();
             status.animator.AddClip(null, 1f, At(1f, "Animation_OnAnimationComplete"));
         });
         statusGroup.name = "TurnStatusGroup";
         var statusBar = Engine.Prefab(null, StatusBarPrefab);
         var buffs = Buffs(null).Select(b => Resources.Load("Prefabs/Buffs/" + b.name) as GameObject).ToArray();
-        Wire(root.AddComponent<BattleUIView>(), "timerGroup", timerGroup, "buffGroup", buffGroup, "timerView", timer,
+        Build.Set(root.AddComponent<BattleUIView>(), "timerGroup", timerGroup, "buffGroup", buffGroup, "timerView", timer,
             "battleStatText", Build.Text("BattleStatText", t), "turnStatusGroup", statusGroup, "endTurnButton", Build.Button("EndTurnButton", t, "End Turn"),
             "movePieces", movePieces, "buffPrefabs", buffs, "buffTooltipText", Build.Text("BuffTooltip", t), "statusBarPrefab", statusBar,
             "animator", root.AddComponent<Animator>(), "specialAttackCameraShakeSettings", new CameraShakeSettings(),
@@ -110,7 +103,7 @@ public static class BattleScenes
         root.name = "WarriorStatusBar";
         var t = root.transform;
         var mana = Build.Obj("ManaGroup", t, typeof(HorizontalLayoutGroup));
-        Wire(root.AddComponent<WarriorStatusBar>(), "barBG", Build.Image("BarBG", t), "transitionBar", Build.Image("TransitionBar", t), "bar", Build.Image("Bar", t),
+        Build.Set(root.AddComponent<WarriorStatusBar>(), "barBG", Build.Image("BarBG", t), "transitionBar", Build.Image("TransitionBar", t), "bar", Build.Image("Bar", t),
             "levelText", Build.Text("Level", t), "followOffset", new Vector2(0, 270), "manaSpots", new[] { Build.Image("ManaSpot", mana.transform) },
             "fullManaSprite", new Sprite("mana_full", new Vector2(20, 20), new Vector2(0.5f, 0.5f)),
             "emptyManaSprite", new Sprite("mana_empty", new Vector2(20, 20), new Vector2(0.5f, 0.5f)), "manaGroupContainer", mana.GetComponent<HorizontalLayoutGroup>());
@@ -139,7 +132,7 @@ public static class BattleScenes
         root.AddComponent<CanvasRenderer>();
         root.AddComponent<Image>().sprite = new Sprite(root.name.ToLower(), new Vector2(80, 80), new Vector2(0.5f, 0.5f));
         root.AddComponent<Button>();
-        Wire(root.AddComponent<DraggableBuff>(), "buffValues", values, "tooltipLabel", label, "unlockedAfterNodeId", "");
+        Build.Set(root.AddComponent<DraggableBuff>(), "buffValues", values, "tooltipLabel", label, "unlockedAfterNodeId", "");
     }
 
     static void BombBlast(GameObject root)
@@ -164,7 +157,7 @@ public static class BattleScenes
     {
         Tile<BreakableTileView>(root, "breakable");
         var parts = new[] { "leftSprite", "leftSmallSprite", "rightSprite", "rightSmallSprite", "topSprite" };
-        Wire(root.GetComponent<BreakableTileView>(), parts.SelectMany(p => new object[] { p, Build.Obj(p, root.transform).AddComponent<SpriteRenderer>() }).ToArray());
+        Build.Set(root.GetComponent<BreakableTileView>(), parts.SelectMany(p => new object[] { p, Build.Obj(p, root.transform).AddComponent<SpriteRenderer>() }).ToArray());
         root.AddComponent<Animator>().AddClip("IsBroken", 0.5f, At(0.5f, "Animation_DestroyComplete"));
     }
 
@@ -173,7 +166,7 @@ public static class BattleScenes
         root.name = "Highlight";
         root.AddComponent<SpriteRenderer>();
         root.AddComponent<BoxCollider2D>();
-        Wire(root.AddComponent<HighlightTileView>(), "targetHighlight", TileSprite("highlight_target"), "enemyTargetHighlightColor", new Color(1, 0.2f, 0.2f, 1),
+        Build.Set(root.AddComponent<HighlightTileView>(), "targetHighlight", TileSprite("highlight_target"), "enemyTargetHighlightColor", new Color(1, 0.2f, 0.2f, 1),
             "breakableTargetHighlightColor", new Color(1, 0.8f, 0.2f, 1), "walkableHighlight", TileSprite("highlight_walk"),
             "walkableHighlightColor", new Color(0.3f, 0.6f, 1, 1), "aoeHighlight", TileSprite("highlight_aoe"), "aoeHighlightColor", new Color(1, 1, 1, 0.8f));
     }
@@ -182,10 +175,10 @@ public static class BattleScenes
     {
         GameObject Decoration(string part, float width, float height) => Engine.Prefab(null, r => { r.name = part; r.AddComponent<SpriteRenderer>().sprite = new Sprite(part, new Vector2(width, height), new Vector2(0.5f, 0.5f)); });
         var borders = new[] { Decoration(name + "_border_a", 1792, 1008), Decoration(name + "_border_b", 1792, 1008) };
-        var shadow = Wire(new BattleGridShadow(), "shadow", Decoration(name + "_shadow", 700, 500), "tint", new Color(0, 0, 0, 0.5f));
-        var light = Wire(new BattleGridLightOverlay(), "lightOverlay", Decoration(name + "_light", 700, 500), "tint", new Color(1, 1, 0.8f, 0.3f));
-        Wire(root.AddComponent<BattleEnvironmentView>(), "cameraTint", name == "Cave" ? new Color(0.15f, 0.12f, 0.2f, 1) : new Color(0.3f, 0.5f, 0.3f, 1),
-            "decoration", Wire(new BattleDecorationView(), "borders", borders, "gridShadow", shadow, "gridLightOverlay", light));
+        var shadow = Build.Set(new BattleGridShadow(), "shadow", Decoration(name + "_shadow", 700, 500), "tint", new Color(0, 0, 0, 0.5f));
+        var light = Build.Set(new BattleGridLightOverlay(), "lightOverlay", Decoration(name + "_light", 700, 500), "tint", new Color(1, 1, 0.8f, 0.3f));
+        Build.Set(root.AddComponent<BattleEnvironmentView>(), "cameraTint", name == "Cave" ? new Color(0.15f, 0.12f, 0.2f, 1) : new Color(0.3f, 0.5f, 0.3f, 1),
+            "decoration", Build.Set(new BattleDecorationView(), "borders", borders, "gridShadow", shadow, "gridLightOverlay", light));
     }
 
     // ---- warriors ------------------------------------------------------------------------------
@@ -193,7 +186,7 @@ public static class BattleScenes
     static void WarriorPrefab(GameObject root, string name)
     {
         var sound = Engine.Prefab(null, r => { r.name = name + "Sfx"; r.AddComponent<WarriorSFX>(); SpineSounds(r.transform, name.ToLower()); });
-        Wire(root.AddComponent<WarriorView>(), "_audioPrefab", sound);
+        Build.Set(root.AddComponent<WarriorView>(), "_audioPrefab", sound);
         root.AddComponent<BoxCollider2D>();
         var skeleton = Build.Obj("Skeleton", root.transform);
         skeleton.transform.localPosition = new Vector3(0, 125, 0);
@@ -245,11 +238,11 @@ public static class BattleScenes
         var t = root.transform;
         Build.Text("Banner", t, "Victory!");
         var gold = Build.Obj("GoldGroup", t);
-        var goldGroup = Wire(gold.AddComponent<GoldGroup>(), "goldImage", Build.Image("GoldImage", gold.transform), "goldText", Build.Text("GoldText", gold.transform),
+        var goldGroup = Build.Set(gold.AddComponent<GoldGroup>(), "goldImage", Build.Image("GoldImage", gold.transform), "goldText", Build.Text("GoldText", gold.transform),
             "animationText", Build.Text("GoldGained", gold.transform));
         gold.AddComponent<Animator>().AddClip("isAnimatingGold", 0.5f, At(0.5f, "AnimatorGoldAnimationComplete"));
         var card = Engine.Prefab(null, WarriorCardPrefab);
-        Wire(root.AddComponent<BattleWonWindow>(), "goldGroup", goldGroup, "warriorCardPrefab", card.GetComponent<WarriorCard>(),
+        Build.Set(root.AddComponent<BattleWonWindow>(), "goldGroup", goldGroup, "warriorCardPrefab", card.GetComponent<WarriorCard>(),
             "cardContainer", Build.Obj("Cards", t).transform);
     }
 
@@ -262,7 +255,7 @@ public static class BattleScenes
         levelUp.AddClip("isAnimatingLevelUp", 0.6f, At(0.3f, "AnimatorIncrementLevel"), At(0.6f, "AnimatorLevelUpComplete"));
         var experience = Build.Obj("Experience", t, typeof(Animator)).GetComponent<Animator>();
         experience.AddClip("isAnimatingExperience", 0.5f);
-        Wire(root.AddComponent<WarriorCard>(), "experienceFill", Build.Image("ExperienceFill", t), "warriorNameText", Build.Text("Name", t),
+        Build.Set(root.AddComponent<WarriorCard>(), "experienceFill", Build.Image("ExperienceFill", t), "warriorNameText", Build.Text("Name", t),
             "currentLevelText", Build.Text("Level", t), "maxLevelText", Build.Text("MaxLevel", t), "experienceText", Build.Text("ExperienceGained", t),
             "warriorImage", Build.Image("Portrait", t), "levelUpAnimator", levelUp, "experienceAnimator", experience);
     }
@@ -272,7 +265,7 @@ public static class BattleScenes
         var t = root.transform;
         var revive = Build.Button("ReviveButton", t, "");
         var surrender = Build.Button("SurrenderButton", t, "");
-        Wire(root.AddComponent<BattleLostWindow>(), "reviveButton", revive, "surrenderButton", surrender, "bannerText", Build.Text("Banner", t),
-            "reviveText", Label(revive), "surrenderText", Label(surrender), "goldText", Build.Text("GoldText", t));
+        Build.Set(root.AddComponent<BattleLostWindow>(), "reviveButton", revive, "surrenderButton", surrender, "bannerText", Build.Text("Banner", t),
+            "reviveText", Build.Label(revive), "surrenderText", Build.Label(surrender), "goldText", Build.Text("GoldText", t));
     }
 }

@@ -20,13 +20,6 @@ public static class MetaScenes
         Engine.Scenes["MetaMap"] = MetaMapScene;
     }
 
-    static T Wire<T>(T target, params object[] fieldsAndValues)
-    {
-        for (int i = 0; i < fieldsAndValues.Length; i += 2) Build.Set(target, (string)fieldsAndValues[i], fieldsAndValues[i + 1]);
-        return target;
-    }
-
-    static Text Label(Button button) => button.transform.Find("Label").GetComponent<Text>();
 
     static void MainCamera()
     {
@@ -46,22 +39,22 @@ public static class MetaScenes
     {
         var music = Build.Button("MusicToggle", root.transform, "");
         var sfx = Build.Button("SfxToggle", root.transform, "");
-        Wire(root.AddComponent<SettingsWindow>(), "titleText", Build.Text("Title", root.transform), "musicToggle", music, "musicText", Label(music),
-            "sfxToggle", sfx, "sfxText", Label(sfx), "closeButton", Build.Button("CloseButton", root.transform, ""));
+        Build.Set(root.AddComponent<SettingsWindow>(), "titleText", Build.Text("Title", root.transform), "musicToggle", music, "musicText", Build.Label(music),
+            "sfxToggle", sfx, "sfxText", Build.Label(sfx), "closeButton", Build.Button("CloseButton", root.transform, ""));
     }
 
     static void PartyStatusPrefab(GameObject root)
     {
         var title = Build.Text("Title", root.transform);
         var row = Build.Obj("MemberRow", Build.Obj("Members", root.transform).transform);
-        Wire(row.AddComponent<WarriorCard>(), "experienceFill", Build.Image("ExperienceFill", row.transform), "warriorNameText", Build.Text("Name", row.transform),
+        Build.Set(row.AddComponent<WarriorCard>(), "experienceFill", Build.Image("ExperienceFill", row.transform), "warriorNameText", Build.Text("Name", row.transform),
             "currentLevelText", Build.Text("Level", row.transform), "maxLevelText", Build.Text("MaxLevel", row.transform),
             "experienceText", Build.Text("ExperienceGained", row.transform), "warriorImage", Build.Image("Portrait", row.transform),
             "levelUpAnimator", Build.Obj("LevelUp", row.transform, typeof(Animator)).GetComponent<Animator>(),
             "experienceAnimator", Build.Obj("Experience", row.transform, typeof(Animator)).GetComponent<Animator>());
         Build.Text("Stats", row.transform);
         Build.Button("ToggleButton", row.transform, "");
-        Wire(root.AddComponent<PartyStatusWindow>(), "titleText", title, "memberRow", row, "closeButton", Build.Button("CloseButton", root.transform, ""));
+        Build.Set(root.AddComponent<PartyStatusWindow>(), "titleText", title, "memberRow", row, "closeButton", Build.Button("CloseButton", root.transform, ""));
     }
 
     static void BootstrapScene()
@@ -71,12 +64,12 @@ public static class MetaScenes
         ((RectTransform)canvas.transform).sizeDelta = new Vector2(1920, 1080);
         var versionText = Build.Text("VersionText", canvas.transform);
         var tutorial = Build.Obj("Tutorial", canvas.transform, typeof(TutorialController), typeof(TutorialView));
-        var tutorialView = Wire(tutorial.GetComponent<TutorialView>(), "arrowPrefab", Resources.Load("Tutorial/ArrowPointer"),
+        var tutorialView = Build.Set(tutorial.GetComponent<TutorialView>(), "arrowPrefab", Resources.Load("Tutorial/ArrowPointer"),
             "handPrefab", Resources.Load("Tutorial/HandPointer"), "messageText", Build.Text("Message", tutorial.transform));
-        var tutorialController = Wire(tutorial.GetComponent<TutorialController>(), "tutorialView", tutorialView);
+        var tutorialController = Build.Set(tutorial.GetComponent<TutorialController>(), "tutorialView", tutorialView);
 
         var loading = Build.Obj("LoadingScreen", null, typeof(Canvas), typeof(LoadingScreen));
-        Wire(loading.GetComponent<LoadingScreen>(), "loadingText", Build.Text("LoadingText", loading.transform));
+        Build.Set(loading.GetComponent<LoadingScreen>(), "loadingText", Build.Text("LoadingText", loading.transform));
 
         Build.Obj("EventManager", null, typeof(EventManager));
         Build.Obj("WindowManager", null, typeof(WindowManager)).GetComponent<WindowManager>().Windows = new[]
@@ -88,7 +81,7 @@ public static class MetaScenes
 
         var audio = Build.Obj("AudioManager", null, typeof(AudioManager));
         foreach (var channel in new[] { "UserInterface", "SpineVOX", "SpineFootsteps", "Generic" }) Build.Obj(channel, audio.transform, typeof(AudioSource));
-        Wire(audio.GetComponent<AudioManager>(), "frontEndAudioSources", audio, "masterMixer", new AudioMixer(), "musicSnapshots",
+        Build.Set(audio.GetComponent<AudioManager>(), "frontEndAudioSources", audio, "masterMixer", new AudioMixer(), "musicSnapshots",
             Enum.GetValues(typeof(MusicPreset)).Cast<MusicPreset>()
                 .Select(p => new MusicSnapshot { Name = p, Snapshot = new AudioMixerSnapshot(p.ToString()), TransitionInTime = 1f }).ToArray());
 
@@ -98,17 +91,17 @@ public static class MetaScenes
         var conversation = Build.Obj("ConversationEngine", null, typeof(Canvas), typeof(ConversationEngine));
         var next = Build.Button("ConversationView", conversation.transform);
         next.gameObject.SetActive(false);
-        var conversationView = Wire(next.gameObject.AddComponent<ConversationView>(), "background", next.GetComponent<Image>(), "nextButton", next,
+        var conversationView = Build.Set(next.gameObject.AddComponent<ConversationView>(), "background", next.GetComponent<Image>(), "nextButton", next,
             "speakerText", Build.Text("Speaker", next.transform), "lineText", Build.Text("Line", next.transform));
-        Wire(conversation.GetComponent<ConversationEngine>(), "conversationView", conversationView);
+        Build.Set(conversation.GetComponent<ConversationEngine>(), "conversationView", conversationView);
 
         var sfx = Build.Obj("UserInterfaceSFX", null, typeof(UserInterfaceSFX));
         foreach (UserInterfaceSoundEffectEnum effect in Enum.GetValues(typeof(UserInterfaceSoundEffectEnum)))
-            Wire(Build.Obj(effect.ToString(), sfx.transform).AddComponent<UserInterfaceSoundEffect>(), "soundEffectEnum", effect,
+            Build.Set(Build.Obj(effect.ToString(), sfx.transform).AddComponent<UserInterfaceSoundEffect>(), "soundEffectEnum", effect,
                 "output", SFXOutput.UI, "sounds", new[] { new AudioClip(effect.ToString().ToLower()) });
 
         Build.Obj("DebugBootstrap", null, typeof(DebugBootstrap));
-        Wire(Build.Obj("Bootstrap").AddComponent<Bootstrap>(), "versionText", versionText, "loadingScreen", loading.GetComponent<LoadingScreen>(),
+        Build.Set(Build.Obj("Bootstrap").AddComponent<Bootstrap>(), "versionText", versionText, "loadingScreen", loading.GetComponent<LoadingScreen>(),
             "tutorialController", tutorialController, "localeFiles", new[] { Build.Asset("Locales/en") },
             "servicesText", Build.Asset("Services"), "versionInfo", Build.Asset("Version"));
     }
@@ -124,17 +117,17 @@ public static class MetaScenes
             node.transform.position = new Vector3(n.Item4, n.Item5, 0);
             node.GetComponent<BoxCollider2D>().size = new Vector2(120, 120);
             foreach (var state in new[] { MapNode.COMPLETED, MapNode.OPEN, MapNode.LOCKED }) Build.Sprite(state, node.transform, 100, 100);
-            return Wire(node.AddComponent<MapNode>(), "nodeId", n.Item1, "battleId", n.Item2, "previousNodeId", n.Item3, "metaMap", map);
+            return Build.Set(node.AddComponent<MapNode>(), "nodeId", n.Item1, "battleId", n.Item2, "previousNodeId", n.Item3, "metaMap", map);
         }).ToArray();
-        Wire(area.GetComponent<MapArea>(), "mapNodes", nodes);
+        Build.Set(area.GetComponent<MapArea>(), "mapNodes", nodes);
 
         var ui = Build.Obj("MapUI", null, typeof(Canvas));
         var popUp = Build.Button("LevelDetailPopUp", ui.transform);
         popUp.gameObject.SetActive(false);
-        Wire(popUp.gameObject.AddComponent<LevelDetailPopUp>(), "battleNameText", Build.Text("BattleName", popUp.transform),
+        Build.Set(popUp.gameObject.AddComponent<LevelDetailPopUp>(), "battleNameText", Build.Text("BattleName", popUp.transform),
             "waveCountText", Build.Text("Waves", popUp.transform), "recommendedLevelText", Build.Text("Level", popUp.transform),
             "goText", Build.Text("Go", popUp.transform), "panelButton", popUp);
-        Wire(map, "mapAreas", new[] { area.GetComponent<MapArea>() }, "levelDetailPopUp", popUp.GetComponent<LevelDetailPopUp>());
+        Build.Set(map, "mapAreas", new[] { area.GetComponent<MapArea>() }, "levelDetailPopUp", popUp.GetComponent<LevelDetailPopUp>());
 
         Build.Button("SettingsButton", ui.transform).gameObject.AddComponent<SettingsButton>();
         Build.Button("PartyStatusButton", ui.transform).gameObject.AddComponent<PartyStatusButton>();
@@ -144,8 +137,8 @@ public static class MetaScenes
         var overlay = B("Overlay");
         var logo = B("Logo");
         var play = B("PlayButton", "");
-        Wire(Label(play).gameObject.AddComponent<LocalText>(), "key", "ui-play");
-        Wire(title.AddComponent<TitleScreenView>(), "overlay", overlay, "logoImage", logo, "playButton", play,
+        Build.Set(Build.Label(play).gameObject.AddComponent<LocalText>(), "key", "ui-play");
+        Build.Set(title.AddComponent<TitleScreenView>(), "overlay", overlay, "logoImage", logo, "playButton", play,
             "linkButton", B("LinkButton"), "crossPromoButton", B("CrossPromoButton"), "metaMap", map);
     }
 }
