@@ -91,7 +91,7 @@ public class BattleLostWindow : UIWindow {
 	// Resets the warrior stats and reloads Battle Scene when on Revive (keeps inventory from before)
 	private void HandleRevive() {
 		BattleModel.ResetWarriors();
-		SystemModel.LoadingScreen.Load (new WaveLoadingProfile(BattleModel.CurrentWave, true), true);
+		SystemModel.LoadingScreen.Load (new WaveLoadingProfile(BattleModel.CurrentWave + 1, true), true);
 	}
 
 	// Reset the level on the Battle. Load the Map Scene.

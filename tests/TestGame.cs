@@ -53,14 +53,37 @@ public static class TestGame
 
     public static void Frames(int n) { while (n-- > 0) Engine.Frame(); }
 
-    /// <summary>Runs frames until the condition holds; fails the test after max frames.</summary>
-    public static void Until(Func<bool> condition, int max = 3000)
+    /// <summary>Runs frames until the condition holds, clicking through any conversation line on the
+    /// way when talk is set; fails the test after max frames.</summary>
+    public static void Until(Func<bool> condition, int max = 3000, bool talk = false)
     {
         for (int i = 0; !condition(); i++)
         {
             Assert.True(i < max, "timed out; log tail:\n" + string.Join("\n", Log.Split('\n').TakeLast(25)));
+            if (talk && i % 10 == 0) Engine.Click(Find("ConversationView"));
             Engine.Frame();
         }
+    }
+
+    /// <summary>Starts a battle as the map's Go does and plays on (through conversations) to the player's turn.</summary>
+    public static void StartBattle(string battleId, string nodeId)
+    {
+        SystemModel.EventManager.TriggerEvent(new StartBattleEvent(battleId, nodeId, "new", true));
+        PlayerTurn();
+    }
+
+    public static void PlayerTurn() =>
+        Until(() => Application.loadedLevelName == "Battle" && BattleModel.PlayerMovesRemaining > 0 && !GameModel.IsPaused, 6000, true);
+
+    /// <summary>The world point at the middle of grid tile (x, y), where a tap reaches what stands there.</summary>
+    public static Vector3 Tile(int x, int y) =>
+        GameObject.Find("GridView").transform.Find("Board").position + GridView.TilePosition(new GridPos { x = x, y = y }) + new Vector3(0, GameModel.TileSize / 2);
+
+    public static GameObject Tap(int x, int y)
+    {
+        var hit = Engine.MouseDown(Tile(x, y));
+        Engine.MouseUp(Tile(x, y));
+        return hit;
     }
 
     public static void Run(params string[] commands)
