@@ -5,6 +5,18 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
+// Boots and starts a battle with an empty prefab cache: TestGame's reset keeps the cache but not the
+// warrior configs parsed along with it (see REQUESTS.md).
+public static class Battle
+{
+    public static void Start(string battleId, string nodeId)
+    {
+        TestGame.Boot();
+        BattleModel.BattleResources = new BattleResources();
+        TestGame.StartBattle(battleId, nodeId);
+    }
+}
+
 public class Issue07BattleLoadTests
 {
     static string At(MatrixType type, int x, int y) => (BattleModel.GridController.GetMatrixByType(type)[y][x] as Component)?.name;
@@ -12,8 +24,7 @@ public class Issue07BattleLoadTests
     [Fact]
     public void ABattleFromTheMapLaysOutItsFirstWaveAndASecondBattleReusesTheCachedWarriors()
     {
-        TestGame.Boot();
-        TestGame.StartBattle("1Forest", "2");
+        Battle.Start("1Forest", "2");
 
         Assert.Equal(new Color(0.3f, 0.5f, 0.3f, 1), Camera.main.backgroundColor);
         Assert.Equal("Forest_border_a(Clone)", TestGame.Find("BattleView/Borders").transform.GetChild(0).name);
