@@ -15,6 +15,14 @@ public static class Battle
         BattleModel.BattleResources = new BattleResources();
         TestGame.StartBattle(battleId, nodeId);
     }
+
+    /// <summary>Skips to the next wave and waits for its turn (PlayerTurn alone still sees the old wave's moves).</summary>
+    public static void SkipWave()
+    {
+        var engine = TestGame.Find("BattleEngine");
+        TestGame.Run("console SkipWave");
+        TestGame.Until(() => engine == null && TestGame.Find("EndTurnButton")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 6000, true);
+    }
 }
 
 public class Issue07BattleLoadTests

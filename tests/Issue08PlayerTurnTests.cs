@@ -166,10 +166,7 @@ public class Issue08PlayerTurnTests
         Assert.Null(PathFinder.FindPath(new GridPos(0, 1), p => p.x == 3 && p.y == 0, BattleModel.GridController.IsWalkable));
 
         // Wave 2 has a one-shot trap on (3,1): the knight walks over it, then the archer does.
-        var engine = TestGame.Find("BattleEngine");
-        TestGame.Run("console SkipWave");
-        TestGame.Until(() => engine == null, 3000, true);
-        TestGame.PlayerTurn();
+        Battle.SkipWave();
         var (knight, archer) = (Warrior("Knight"), Warrior("Archer"));
         var trap = (TrapTileView)At(MatrixType.TRAP_MATRIX, 3, 1);
         SystemModel.EventManager.TriggerEvent(new MoveWarriorEvent(knight, new GridPos(4, 1)));
