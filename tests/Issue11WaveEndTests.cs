@@ -1,0 +1,138 @@
+// Issue 11: waves, winning and losing a battle.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Issue11WaveEndTests
+{
+    static WarriorView Warrior(string name) => TestGame.Find("GridView/Board/" + name).GetComponent<WarriorView>();
+    static string Text(string path) => TestGame.Find(path).GetComponent<Text>().text;
+
+    /// <summary>Each defender falls to one blow of the attacker, as a tap on its highlight would give.</summary>
+    static void Defeat(WarriorView attacker, params WarriorView[] defenders)
+    {
+        foreach (var defender in defenders)
+        {
+            defender.Stats.Health = 1;
+            SystemModel.EventManager.TriggerEvent(new AttackWarriorEvent(attacker, defender.CurrentGridPos));
+            SystemModel.EventManager.TriggerEvent(new CombatEvent(CombatEventEnum.PLAY_ANIMS));
+            TestGame.Frames(120);
+        }
+    }
+
+    static void NextTurn(GameObject oldEngine) =>
+        TestGame.Until(() => oldEngine == null && TestGame.Find("EndTurnButton")?.GetComponent<Button>().interactable == true, 6000, true);
+
+    [Fact]
+    public void ClearingBothWavesOpensTheWonWindowWhoseGoldAndCardsCountUpThenTheMapShowsTheNodeDone()
+    {
+        Battle.Start("1Forest", "2");
+        var archer = Warrior("Archer");
+        archer.Stats.Health = 20;
+        var engine = TestGame.Find("BattleEngine");
+        Defeat(archer, Warrior("Goblin1"), Warrior("Goblin2"));
+        NextTurn(engine);
+        Assert.Equal(1, BattleModel.CurrentWave);
+        Assert.Equal(20, Warrior("Archer").Stats.Health);
+        Assert.NotNull(TestGame.Find("GridView/Board/Wolf2"));
+        Assert.Contains("WAVE_COMPLETED battle=1Forest wave=0 status=win", TestGame.Log);
+        Assert.Contains("WAVE_STARTED battle=1Forest wave=1 status=new", TestGame.Log);
+        Assert.Contains("snapshot LEVEL_WAVE2", TestGame.Log);
+
+        Defeat(Warrior("Archer"), Warrior("Goblin1"), Warrior("Wolf2"));
+        TestGame.Until(() => TestGame.Find("BattleWon(Clone)") != null);
+        Assert.Contains("snapshot LEVEL_END", TestGame.Log);
+        Assert.Contains("BATTLE_COMPLETED", TestGame.Log);
+        Assert.Contains("sequence=battle-1Forest state=end", TestGame.Log);
+        Assert.Contains("2", GameModel.CompletedMapNodes);
+        TestGame.Until(() => Text("GoldGroup/GoldText") == "150");
+        Assert.Equal("+50", Text("GoldGroup/GoldGained"));
+        TestGame.Until(() => TestGame.Find("Cards").transform.GetChild(0).Find("Level").GetComponent<Text>().text == "2");
+        TestGame.Until(() => Application.loadedLevelName == "MetaMap" && TestGame.Find("Node2/Completed") != null, 3000, true);
+
+        TestGame.Boot(keepSave: true);
+        var knight = GameModel.PartyModel.ActivePartyMembers[0];
+        Assert.Equal((2, 5), (knight.currentLevel, knight.experience));
+        Assert.Equal(150, GameModel.CurrencyModel.Gold);
+        Assert.Contains("2", GameModel.CompletedMapNodes);
+    }
+
+    [Fact]
+    public void APartyDownOffersReviveForGoldWhichReloadsTheWaveOrSurrenderBackToTheMap()
+    {
+        Battle.Start("1Forest", "2");
+        var goblin = Warrior("Goblin1");
+        Defeat(goblin, Warrior("Knight"), Warrior("Archer"));
+        TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
+        Assert.Contains("snapshot LEVEL_END", TestGame.Log);
+        Assert.Equal("Revive for 30", Text("ReviveButton/Label"));
+        Assert.Equal("100", Text("BattleLost(Clone)/GoldText"));
+        TestGame.Frames(60);
+
+        var engine = TestGame.Find("BattleEngine");
+        Engine.Click(TestGame.Find("ReviveButton"));
+        Assert.Equal(70, GameModel.CurrencyModel.Gold);
+        TestGame.Frames(1);
+        Assert.Equal("98", Text("BattleLost(Clone)/GoldText"));
+        NextTurn(engine);
+        Assert.Equal(0, BattleModel.CurrentWave);
+        Assert.Contains("WAVE_STARTED battle=1Forest wave=0 status=revive", TestGame.Log);
+        Assert.Equal(2, TestGame.Log.Split("trigger ON_WAVE_START").Length - 1);
+        Assert.All(BattleModel.Players, p => Assert.Equal(p.Stats.MaxHealth, p.Stats.Health));
+        Assert.Equal(2, BattleModel.Enemies.Count(e => e.Stats.Health > 0));
+
+        Defeat(Warrior("Goblin2"), Warrior("Knight"), Warrior("Archer"));
+        TestGame.Until(() => TestGame.Find("SurrenderButton") != null);
+        TestGame.Frames(60);
+        Engine.Click(TestGame.Find("SurrenderButton"));
+        TestGame.Until(() => Application.loadedLevelName == "MetaMap" && TestGame.Find("MetaMap") != null, 3000, true);
+        Assert.Equal(70, GameModel.CurrencyModel.Gold);
+        Assert.DoesNotContain("2", GameModel.CompletedMapNodes);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TheTutorialHasNoSurrenderAndWithoutRewardsItsWinGoesStraightToTheMapWithTheExperienceSaved()
+    {
+        Battle.Start("0Tutorial", "1");
+        Defeat(Warrior("Goblin1"), Warrior("Knight"), Warrior("Archer"));
+        TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
+        Assert.Null(TestGame.Find("SurrenderButton"));
+        TestGame.Frames(60);
+        var engine = TestGame.Find("BattleEngine");
+        Engine.Click(TestGame.Find("ReviveButton"));
+        NextTurn(engine);
+
+        Defeat(Warrior("Knight"), Warrior("Goblin1"), Warrior("Goblin2"));
+        TestGame.Until(() => Application.loadedLevelName == "MetaMap" && TestGame.Find("MetaMap") != null, 3000, true);
+        Assert.DoesNotContain("window shown: BATTLE_WON", TestGame.Log);
+        Assert.Equal(70, GameModel.CurrencyModel.Gold);
+        TestGame.Boot(keepSave: true);
+        Assert.Equal(new[] { 30, 30 }, GameModel.PartyModel.ActivePartyMembers.Select(m => m.experience));
+        Assert.Contains("1", GameModel.CompletedMapNodes);
+    }
+
+    [Fact]
+    public void ExperienceCrossesEachLevelThresholdUpToTheCapAndReviveCostsTheLevels()
+    {
+        TestGame.Boot();
+        TestGame.Run("console UpdateWarrior Knight 10 0", "console UpdateWarrior Archer 1 250", "console DecrementCurrency 50");
+        BattleModel.BattleResources = new BattleResources();
+        TestGame.StartBattle("1Forest", "2");
+        Assert.Equal(165, BattleModel.GoldToRevive);
+
+        BattleUtils.CalculateTotalWarriorExperience();
+        Assert.Equal(new[] { (10, 0), (3, 55) }, BattleModel.PartyStatsList.Select(s => (s.Level, s.Experience)));
+        Assert.Equal(1, GameModel.PartyModel.ActivePartyMembers[1].currentLevel);
+
+        Defeat(Warrior("Goblin1"), Warrior("Knight"), Warrior("Archer"));
+        TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
+        TestGame.Frames(60);
+        Assert.False(TestGame.Find("ReviveButton").GetComponent<Button>().interactable);
+        Engine.Click(TestGame.Find("ReviveButton"));
+        TestGame.Frames(60);
+        Assert.Equal(50, GameModel.CurrencyModel.Gold);
+        Assert.NotNull(TestGame.Find("BattleLost(Clone)"));
+    }
+}
