@@ -112,7 +112,9 @@ public static class Examples
 
     static void Shadow()
     {
-        var root = Build.Obj("Skeleton", null, typeof(Rigidbody));
+        // The component sits on the skeleton's utility object below the character, as on a rig.
+        var character = Build.Obj("Character");
+        var root = Build.Obj("SkeletonUtility", character.transform, typeof(Rigidbody));
         root.SetActive(false);
         root.AddComponent<SkeletonUtilityKinematicShadow>();
         var arm = Build.Obj("Arm", root.transform, typeof(Rigidbody), typeof(Joint), typeof(Collider));
@@ -121,15 +123,14 @@ public static class Examples
         root.transform.localScale = new Vector3(2, 2, 1);
         root.SetActive(true);
         Frames(2);
-        var shadow = Engine.SceneObjects.First(g => g.name == "Skeleton(Clone)");
-        var shadowArm = shadow.transform.Find("Arm");
-        Console.WriteLine($"hidden copy: {shadow.name} ({shadow.hideFlags}), its joint anchor {shadowArm.GetComponent<Joint>().connectedAnchor}");
+        var shadow = character.transform.Find("SkeletonUtility(Clone)");
+        var shadowArm = shadow.Find("Arm");
+        Console.WriteLine($"hidden copy: {Program.Path(shadow.gameObject)} ({shadow.gameObject.hideFlags}), its joint anchor {shadowArm.GetComponent<Joint>().connectedAnchor}");
         Console.WriteLine($"original arm keeps rigidbody/joint/collider: {arm.GetComponent<Rigidbody>() != null}/{arm.GetComponent<Joint>() != null}/{arm.GetComponent<Collider>() != null}");
         shadowArm.localPosition = new Vector3(0.5f, -1, 0);
         Frames(1);
         Console.WriteLine($"copy's arm moved to {shadowArm.localPosition}; original arm now at {arm.transform.localPosition}");
-        UnityEngine.Object.Destroy(root);
-        UnityEngine.Object.Destroy(shadow);
+        UnityEngine.Object.Destroy(character);
     }
 
     static void Fader(float step)

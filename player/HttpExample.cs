@@ -10,6 +10,7 @@ public static class HttpExample
     {
         _server?.Stop();
         _server = new HttpServer(port);
+        _server.Register("/", new HelloWorldHandler());
         _server.Register("/hello", new HelloWorldHandler());
         _server.Register("/json", new AnotherHelloWorldHandler());
         _server.Start();
