@@ -5,13 +5,14 @@ using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
 using System.Threading;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
 public class Issue16HttpTests
 {
     [Fact]
-    public void TheExampleServesBothHandlersAndKeepAliveLogsThreeStatusesPerRun()
+    public async Task TheExampleServesBothHandlersAndKeepAliveLogsThreeStatusesPerRun()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();
@@ -23,13 +24,13 @@ public class Issue16HttpTests
             TestGame.Reset();
             TestGame.Run("example http " + port);
             using var client = new HttpClient();
-            var hello = client.GetAsync($"http://127.0.0.1:{port}/hello").Result;
+            var hello = await client.GetAsync($"http://127.0.0.1:{port}/hello");
             Assert.Equal(HttpStatusCode.OK, hello.StatusCode);
-            Assert.Equal("Hello, World!", hello.Content.ReadAsStringAsync().Result);
-            var json = client.GetAsync($"http://127.0.0.1:{port}/json").Result;
+            Assert.Equal("Hello, World!", await hello.Content.ReadAsStringAsync());
+            var json = await client.GetAsync($"http://127.0.0.1:{port}/json");
             Assert.Equal("application/json", json.Content.Headers.ContentType.MediaType);
-            Assert.Equal("{\"boo\":\"ya!\"}", json.Content.ReadAsStringAsync().Result);
-            Assert.Equal(HttpStatusCode.NotFound, client.GetAsync($"http://127.0.0.1:{port}/nothing").Result.StatusCode);
+            Assert.Equal("{\"boo\":\"ya!\"}", await json.Content.ReadAsStringAsync());
+            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"http://127.0.0.1:{port}/nothing")).StatusCode);
 
             int Statuses() => TestGame.Log.Split('\n').Count(l => l.Trim() == "200");
             void RunUntil(int count)
