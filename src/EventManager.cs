@@ -22,6 +22,7 @@ public class EventManager : MonoBehaviour
             _listeners.Add(eventFullName, new List<KeyValuePair<IEventListener, EventListenerGroupEnums>>());
         }
         _listeners[eventFullName].Add(new KeyValuePair<IEventListener, EventListenerGroupEnums>(listener, group));
+        Debug.Log(string.Format("[events] {0} listens to {1}", listener.GetType().Name, eventFullName));
     }
 
     public void TriggerEvent(IEvent evt)

@@ -7,5 +7,6 @@ public class ServicesParser
     {
         JSONNode node = JSON.Parse(json);
         GameModel.AddServicesModel(new ServicesModel(node["backendUrl"].Value, node["assetBundlesUrl"].Value));
+        UnityEngine.Debug.Log("services: backend " + node["backendUrl"].Value + ", bundles " + node["assetBundlesUrl"].Value);
     }
 }

@@ -21,6 +21,7 @@ namespace DG.Tweening
         public static void Init(bool? recycleAllByDefault = null, bool? useSafeMode = null, LogBehaviour? logBehaviour = null)
         {
             if (useSafeMode.HasValue) DOTween.useSafeMode = useSafeMode.Value;
+            Debug.Log($"DOTween: initialised (safe mode {DOTween.useSafeMode}, log {logBehaviour})");
         }
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration) =>

@@ -339,6 +339,7 @@ namespace UnityEngine
             Application.isLoadingLevel = false;
             Application.loadedLevelName = name;
             op.Finish();
+            Debug.Log($"[scene] {name} loaded");
             foreach (var mb in Behaviours()) Send(mb, "OnLevelWasLoaded", 0);
         }
 

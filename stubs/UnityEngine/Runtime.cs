@@ -107,7 +107,7 @@ namespace UnityEngine
             {
                 if (!texts.ContainsKey(path))
                     foreach (var file in new[] { path + ".json", path + ".txt", path })
-                        if (File.Exists(Root + file)) { texts[path] = File.ReadAllText(Root + file); break; }
+                        if (File.Exists(Root + file)) { texts[path] = File.ReadAllText(Root + file); Debug.Log("[resources] " + file); break; }
                 if (texts.TryGetValue(path, out var text)) return new TextAsset(text) { name = Path.GetFileNameWithoutExtension(path) };
             }
             if ((type == null || type == typeof(Sprite)) && File.Exists(Root + path + ".png"))
