@@ -68,7 +68,9 @@ public static class TestGame
     /// <summary>Starts a battle as the map's Go does and plays on (through conversations) to the player's turn.</summary>
     public static void StartBattle(string battleId, string nodeId)
     {
+        int from = Log.Length;
         SystemModel.EventManager.TriggerEvent(new StartBattleEvent(battleId, nodeId, "new", true));
+        Until(() => Log.IndexOf("[scene] Battle loaded", from) >= 0, 3000, true);
         PlayerTurn();
     }
 
@@ -127,7 +129,10 @@ public static class TestGame
             if (value is IDictionary d) { d.Clear(); foreach (DictionaryEntry e in items) d[e.Key] = e.Value; }
             else if (value is IList l && items != null) { l.Clear(); foreach (var i in items) l.Add(i); }
             else if (value != null && value.GetType().GetMethod("Clear", Type.EmptyTypes) is MethodInfo clear && !(value is Array)) clear.Invoke(value, null);
-            if (!field.IsInitOnly) field.SetValue(null, value);
+            // A game object made by a static constructor (e.g. `new BattleResources()`) is made afresh.
+            var fresh = value != null && value.GetType().Assembly == typeof(GameModel).Assembly && items == null
+                && value.GetType().GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(value.GetType()) : value;
+            if (!field.IsInitOnly) field.SetValue(null, fresh);
         }
     }
 }
