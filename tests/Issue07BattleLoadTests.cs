@@ -5,23 +5,18 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// Boots and starts a battle with an empty prefab cache: TestGame's reset keeps the cache but not the
-// warrior configs parsed along with it (see REQUESTS.md).
+// After a wave change PlayerTurn still sees the old wave's moves, so these wait for the old engine to go
+// and the new wave's End Turn button to come alive.
 public static class Battle
 {
-    public static void Start(string battleId, string nodeId)
-    {
-        TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources();
-        TestGame.StartBattle(battleId, nodeId);
-    }
+    public static void NextTurn(GameObject oldEngine) =>
+        TestGame.Until(() => oldEngine == null && TestGame.Find("EndTurnButton")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 6000, true);
 
-    /// <summary>Skips to the next wave and waits for its turn (PlayerTurn alone still sees the old wave's moves).</summary>
     public static void SkipWave()
     {
         var engine = TestGame.Find("BattleEngine");
         TestGame.Run("console SkipWave");
-        TestGame.Until(() => engine == null && TestGame.Find("EndTurnButton")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 6000, true);
+        NextTurn(engine);
     }
 }
 
@@ -32,7 +27,8 @@ public class Issue07BattleLoadTests
     [Fact]
     public void ABattleFromTheMapLaysOutItsFirstWaveAndASecondBattleReusesTheCachedWarriors()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
 
         Assert.Equal(new Color(0.3f, 0.5f, 0.3f, 1), Camera.main.backgroundColor);
         Assert.Equal("Forest_border_a(Clone)", TestGame.Find("BattleView/Borders").transform.GetChild(0).name);
@@ -53,10 +49,7 @@ public class Issue07BattleLoadTests
 
         // The tutorial needs no wolf: the cached knight, archer and goblin are kept, the wolf is dropped.
         var knight = BattleModel.BattleResources.warriorPrefabs["Knight"];
-        var engine = TestGame.Find("BattleEngine");
-        SystemModel.EventManager.TriggerEvent(new StartBattleEvent("0Tutorial", "1", "new", true));
-        TestGame.Until(() => engine == null);
-        TestGame.PlayerTurn();
+        TestGame.StartBattle("0Tutorial", "1");
         Assert.Equal(new[] { "Archer", "Goblin", "Knight" }, BattleModel.BattleResources.warriorPrefabs.Keys.OrderBy(k => k));
         Assert.Same(knight, BattleModel.BattleResources.warriorPrefabs["Knight"]);
         Assert.Equal("Goblin2", At(MatrixType.WARRIOR_MATRIX, 4, 3));

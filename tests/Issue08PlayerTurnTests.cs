@@ -22,7 +22,8 @@ public class Issue08PlayerTurnTests
     [Fact]
     public void ThePlayerSelectsMovesAttacksAndBreaksACrateUntilThePiecesRunOut()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var archer = Warrior("Archer");
         var goblin = Warrior("Goblin2");
 
@@ -68,7 +69,8 @@ public class Issue08PlayerTurnTests
     [Fact]
     public void ATrapHurtsTheWarriorOnItAndTheTurnEndsByButtonOrByTime()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var archer = Warrior("Archer");
         var trap = (TrapTileView)At(MatrixType.TRAP_MATRIX, 3, 2);
         TestGame.Tap(0, 3);
@@ -107,7 +109,8 @@ public class Issue08PlayerTurnTests
     [Fact]
     public void DamageTakesDefenceBlockAndCriticalAndOnlyADefenderInRangeCounters()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var (knight, archer, goblin) = (Warrior("Knight"), Warrior("Archer"), Warrior("Goblin1"));
         var f = GameModel.StatFactors;
         (f.DAMAGE_VARIANCE, f.BLOCK_PER_SKL, f.CRITICAL_PER_SKL, f.COUNTER_PER_CRG) = (0, 0, 0, 0);
@@ -133,7 +136,8 @@ public class Issue08PlayerTurnTests
     [Fact]
     public void AnElementalAttackHitsItsPatternTurnedToTheAttackDirection()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var (knight, goblin1, goblin2) = (Warrior("Knight"), Warrior("Goblin1"), Warrior("Goblin2"));
         var pattern = knight.Stats.ElementalAttackPatterns[0];
         (float, float)[] Tiles(float x, float y) => pattern.GetAoePattern(new Vector2(x, y)).Select(v => (v.x, v.y)).ToArray();
@@ -158,7 +162,8 @@ public class Issue08PlayerTurnTests
     [Fact]
     public void PathsGoAroundWallsAndCratesAndAOneShotTrapSpringsOnce()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var path = PathFinder.FindPath(new GridPos(2, 0), p => p.x == 4 && p.y == 0, BattleModel.GridController.IsWalkable).Select(n => (n.PosX, n.PosY)).ToList();
         Assert.Equal(8, path.Count);
         Assert.DoesNotContain((3, 0), path);

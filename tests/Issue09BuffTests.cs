@@ -12,7 +12,6 @@ public class Issue09BuffTests
     {
         TestGame.Boot();
         TestGame.Run("console UnlockAllBuffs");
-        BattleModel.BattleResources = new BattleResources();
         TestGame.StartBattle("1Forest", "2");
         foreach (var buff in buffs) { TestGame.Run("console AddBuff " + buff); TestGame.Frames(40); }
     }

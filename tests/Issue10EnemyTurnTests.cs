@@ -19,7 +19,8 @@ public class Issue10EnemyTurnTests
     [Fact]
     public void AGoblinWalksItsMovementTowardTheNearestWarriorThenAttacksInRange()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var (archer, goblin) = (Warrior("Archer"), Warrior("Goblin2"));
         EnemyTurn();
         Assert.Equal(3, Distance(goblin, archer));
@@ -32,7 +33,8 @@ public class Issue10EnemyTurnTests
     [Fact]
     public void AWolfHuntsTheWeakestWarrior()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         Battle.SkipWave();
         var (knight, archer, wolf) = (Warrior("Knight"), Warrior("Archer"), Warrior("Wolf2"));
         knight.Stats.Health = 5;
@@ -45,7 +47,8 @@ public class Issue10EnemyTurnTests
     [Fact]
     public void TheBossWolfHowlsAndActsTwice()
     {
-        Battle.Start("2Cave", "3");
+        TestGame.Boot();
+        TestGame.StartBattle("2Cave", "3");
         Battle.SkipWave();
         Battle.SkipWave();
         var (archer, boss) = (Warrior("Archer"), Warrior("WolfBoss1"));
@@ -59,7 +62,8 @@ public class Issue10EnemyTurnTests
     [Fact]
     public void HateChoosesTheTargetAndAGoblinWithNoPathAttacksWhoeverIsInRangeOrWandersInItsRange()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var (knight, archer, goblin1, goblin2) = (Warrior("Knight"), Warrior("Archer"), Warrior("Goblin1"), Warrior("Goblin2"));
         var grid = BattleModel.GridController;
         var targeting = new TargetingAIComponent(grid, goblin2);

@@ -21,18 +21,16 @@ public class Issue11WaveEndTests
         }
     }
 
-    static void NextTurn(GameObject oldEngine) =>
-        TestGame.Until(() => oldEngine == null && TestGame.Find("EndTurnButton")?.GetComponent<Button>().interactable == true, 6000, true);
-
     [Fact]
     public void ClearingBothWavesOpensTheWonWindowWhoseGoldAndCardsCountUpThenTheMapShowsTheNodeDone()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var archer = Warrior("Archer");
         archer.Stats.Health = 20;
         var engine = TestGame.Find("BattleEngine");
         Defeat(archer, Warrior("Goblin1"), Warrior("Goblin2"));
-        NextTurn(engine);
+        Battle.NextTurn(engine);
         Assert.Equal(1, BattleModel.CurrentWave);
         Assert.Equal(20, Warrior("Archer").Stats.Health);
         Assert.NotNull(TestGame.Find("GridView/Board/Wolf2"));
@@ -61,7 +59,8 @@ public class Issue11WaveEndTests
     [Fact]
     public void APartyDownOffersReviveForGoldWhichReloadsTheWaveOrSurrenderBackToTheMap()
     {
-        Battle.Start("1Forest", "2");
+        TestGame.Boot();
+        TestGame.StartBattle("1Forest", "2");
         var goblin = Warrior("Goblin1");
         Defeat(goblin, Warrior("Knight"), Warrior("Archer"));
         TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
@@ -75,7 +74,7 @@ public class Issue11WaveEndTests
         Assert.Equal(70, GameModel.CurrencyModel.Gold);
         TestGame.Frames(1);
         Assert.Equal("98", Text("BattleLost(Clone)/GoldText"));
-        NextTurn(engine);
+        Battle.NextTurn(engine);
         Assert.Equal(0, BattleModel.CurrentWave);
         Assert.Contains("WAVE_STARTED battle=1Forest wave=0 status=revive", TestGame.Log);
         Assert.Equal(2, TestGame.Log.Split("trigger ON_WAVE_START").Length - 1);
@@ -95,14 +94,15 @@ public class Issue11WaveEndTests
     [Fact]
     public void TheTutorialHasNoSurrenderAndWithoutRewardsItsWinGoesStraightToTheMapWithTheExperienceSaved()
     {
-        Battle.Start("0Tutorial", "1");
+        TestGame.Boot();
+        TestGame.StartBattle("0Tutorial", "1");
         Defeat(Warrior("Goblin1"), Warrior("Knight"), Warrior("Archer"));
         TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
         Assert.Null(TestGame.Find("SurrenderButton"));
         TestGame.Frames(60);
         var engine = TestGame.Find("BattleEngine");
         Engine.Click(TestGame.Find("ReviveButton"));
-        NextTurn(engine);
+        Battle.NextTurn(engine);
 
         Defeat(Warrior("Knight"), Warrior("Goblin1"), Warrior("Goblin2"));
         TestGame.Until(() => Application.loadedLevelName == "MetaMap" && TestGame.Find("MetaMap") != null, 3000, true);
@@ -118,7 +118,6 @@ public class Issue11WaveEndTests
     {
         TestGame.Boot();
         TestGame.Run("console UpdateWarrior Knight 10 0", "console UpdateWarrior Archer 1 250", "console DecrementCurrency 50");
-        BattleModel.BattleResources = new BattleResources();
         TestGame.StartBattle("1Forest", "2");
         Assert.Equal(165, BattleModel.GoldToRevive);
 
