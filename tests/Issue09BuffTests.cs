@@ -58,7 +58,7 @@ public class Issue09BuffTests
     }
 
     [Fact]
-    public void OffensiveBuffsTargetEnemiesAFullBarTakesNoDropAndEffectsLastTheirTurns()
+    public void OffensiveBuffsTargetEnemiesAFullBarTakesNoMoreADropFillsRoomAndEffectsLastTheirTurns()
     {
         StartWithBuffs("Poison", "Atk", "Bomb", "Def", "Move", "Freeze", "Health");
         Assert.Equal(6, Bar.transform.childCount);
