@@ -9,9 +9,11 @@ public class GridController
 	public GridController()
 	{
 		GridMatrices = new Dictionary<string, ITileView[][]>();
+		// The debug bootstrap's battle mode loads the Battle scene with no battle parsed: no tiles then.
+		int rows = BattleModel.Waves == null ? 0 : BattleModel.Rows;
 		foreach (MatrixType type in Enum.GetValues(typeof(MatrixType)))
 		{
-			var matrix = new ITileView[BattleModel.Rows][];
+			var matrix = new ITileView[rows][];
 			for (int row = 0; row < matrix.Length; row++)
 			{
 				matrix[row] = new ITileView[BattleModel.Columns];
