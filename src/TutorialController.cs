@@ -112,6 +112,7 @@ public class TutorialController : MonoBehaviour
         //Leaving the level, so clear the tutorial out.
         if (_currentTutorial != null)
         {
+            StopAllCoroutines();
             tutorialView.ClearTutorial(false);
             _currentTutorial = null;
             _currentStep = null;
