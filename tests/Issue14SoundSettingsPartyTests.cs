@@ -1,0 +1,52 @@
+// Issue 14: sound, music, the settings window and the party status window.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class Issue14SoundSettingsPartyTests
+{
+    [Fact]
+    public void MuteAndPartyChoicesAreSavedAndABattleStartsItsWaveMusic()
+    {
+        TestGame.Boot();
+        GameModel.SetNodeCompleted("1");
+        TestGame.Run("click PlayButton", "frames 90", "click SettingsButton", "frames 20", "click MusicToggle", "click SfxToggle",
+            "click Settings(Clone)/CloseButton", "frames 20", "click PartyStatusButton", "frames 20", "click Mage/ToggleButton", "click Knight/ToggleButton");
+        Assert.Contains("[mixer] sfxVolume = -80 dB", TestGame.Log);
+
+        TestGame.Boot(keepSave: true);
+        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
+        Assert.True(SystemModel.AudioManager.IsMusicMuted && SystemModel.AudioManager.IsSfxMuted);
+        Assert.Contains("[mixer] musicVolume = -80 dB", TestGame.Log);
+        Assert.Contains("[mixer] sfxVolume = -80 dB", TestGame.Log);
+        Assert.Equal(new[] { "Archer", "Mage" }, GameModel.PartyModel.ActivePartyMembers.ConvertAll(m => m.name));
+        TestGame.Run("click PlayButton", "frames 90");
+        Assert.Equal(MusicPreset.DEFAULT, SystemModel.AudioManager.CurrentSnapshot.Name);
+
+        TestGame.StartBattle("2Cave", "3");
+        Assert.Equal(MusicPreset.LEVEL_WAVE1, SystemModel.AudioManager.CurrentSnapshot.Name);
+        Assert.NotNull(TestGame.Find("GridView/Board/Mage"));
+        Assert.Null(TestGame.Find("GridView/Board/Knight"));
+    }
+
+    [Fact]
+    public void EffectsPlayOnTheirOutputsChannelAndAreFoundByUpperCaseNameAfterAFourCharacterPrefix()
+    {
+        TestGame.Boot();
+        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
+        TestGame.StartBattle("2Cave", "3");
+        var audio = SystemModel.AudioManager;
+        var battle = UnityEngine.Object.FindObjectOfType<BattleSFX>();
+        TestGame.ClearLog();
+
+        audio.PlaySoundEffect(UserInterfaceSFX.GetUserInterfaceSoundEffect("ui_level_up"));
+        audio.PlaySoundEffect(battle.GetFrontEndSfxFromName("breakable"));
+        audio.PlaySoundEffect(battle.GetSpineSfxFromName("VOX_roar"));
+        audio.PlaySoundEffect(battle.GetSpineSfxFromName("VOX_step"));
+        Assert.Equal(new[] { "[audio] UserInterface: ui_level_up", "[audio] Generic: battle_breakable", "[audio] SpineVOX: battle_roar",
+            "[audio] SpineFootsteps: battle_step" }, Array.ConvertAll(TestGame.Log.Trim().Split('\n'), l => l.Split(" (")[0]));
+        Assert.Throws<KeyNotFoundException>(() => battle.GetSpineSfxFromName("ROAR"));
+        Assert.Throws<KeyNotFoundException>(() => battle.GetFrontEndSfxFromName("Breakable!"));
+    }
+}
