@@ -9,7 +9,6 @@ public class Issue05TitleScreenTests
     public void ANewPlayersPlayStartsTheTutorialBattleOnce()
     {
         TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         Assert.Equal(810, Camera.main.orthographicSize);
         Assert.False(Object.FindObjectOfType<MetaMap>().Interactive);
 

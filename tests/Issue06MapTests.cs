@@ -13,7 +13,6 @@ public class Issue06MapTests
         TestGame.Boot();
         GameModel.SetNodeCompleted("1");
         TestGame.Boot(keepSave: true);
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         TestGame.Run("click PlayButton", "frames 90");
         Assert.NotNull(TestGame.Find("Node1/Completed"));
         Assert.NotNull(TestGame.Find("Node2/Open"));

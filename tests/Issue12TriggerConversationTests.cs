@@ -15,7 +15,6 @@ public class Issue12TriggerConversationTests
     public void AWaveStartConversationPlaysLineByLineThenTheBattleStarts()
     {
         TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         SystemModel.EventManager.TriggerEvent(new StartBattleEvent("0Tutorial", "1", "new", true));
         TestGame.Until(() => !string.IsNullOrEmpty(Line()));
 
@@ -39,7 +38,6 @@ public class Issue12TriggerConversationTests
     public void TheReturnToMapConversationRunsBeforeTheMapTakesInput()
     {
         TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         GameModel.SetNodeCompleted("1");
         TestGame.Run("click PlayButton", "frames 90");
         TestGame.StartBattle("1Forest", "2");

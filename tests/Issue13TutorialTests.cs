@@ -15,7 +15,6 @@ public class Issue13TutorialTests
     static void TutorialBattle(bool keepSave = false)
     {
         TestGame.Boot(keepSave);
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         TestGame.Run("click PlayButton");
         TestGame.PlayerTurn();
         TestGame.Frames(40);
@@ -78,7 +77,6 @@ public class Issue13TutorialTests
     public void LeavingTheBattleBeforeTheFirstStepClearsTheTutorial()
     {
         TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         SystemModel.EventManager.TriggerEvent(new StartBattleEvent("0Tutorial", "1", "new", true));
         TestGame.Until(() => TestGame.Find("ConversationView/Line")?.GetComponent<Text>().text.Length > 0);
 

@@ -16,7 +16,6 @@ public class Issue14SoundSettingsPartyTests
         Assert.Contains("[mixer] sfxVolume = -80 dB", TestGame.Log);
 
         TestGame.Boot(keepSave: true);
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         Assert.True(SystemModel.AudioManager.IsMusicMuted && SystemModel.AudioManager.IsSfxMuted);
         Assert.Contains("[mixer] musicVolume = -80 dB", TestGame.Log);
         Assert.Contains("[mixer] sfxVolume = -80 dB", TestGame.Log);
@@ -34,7 +33,6 @@ public class Issue14SoundSettingsPartyTests
     public void EffectsPlayOnTheirOutputsChannelAndAreFoundByUpperCaseNameAfterAFourCharacterPrefix()
     {
         TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         TestGame.StartBattle("2Cave", "3");
         var audio = SystemModel.AudioManager;
         var battle = UnityEngine.Object.FindObjectOfType<BattleSFX>();

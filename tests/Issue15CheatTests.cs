@@ -108,7 +108,6 @@ public class Issue15CheatTests
     public void BattleCheatsAddBuffsLogTheGridOpenWindowsAndSkipAWaveAndTheBattle()
     {
         TestGame.Boot();
-        BattleModel.BattleResources = new BattleResources(); // until TestGame.Reset drops the last test's cache
         Cheat("UnlockAllBuffs");
         TestGame.StartBattle("1Forest", "2");
 
