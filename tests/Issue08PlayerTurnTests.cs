@@ -8,7 +8,6 @@ public class Issue08PlayerTurnTests
 {
     static TurnController Turn => TestGame.Get<TurnController>(Object.FindObjectOfType<BattleEngine>(), "_turnController");
     static void Settle() => TestGame.Until(() => Turn.CanTouch);
-    static WarriorView Warrior(string name) => TestGame.Find("GridView/Board/" + name).GetComponent<WarriorView>();
     static ITileView At(MatrixType type, int x, int y) => BattleModel.GridController.GetMatrixByType(type)[y][x];
     static (int, int)[] Lit(TileTypeEnum type) => BattleModel.Highlights.Where(h => h.TileType == type).Select(h => (h.CurrentGridPos.x, h.CurrentGridPos.y)).OrderBy(p => p).ToArray();
 
@@ -24,8 +23,8 @@ public class Issue08PlayerTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var archer = Warrior("Archer");
-        var goblin = Warrior("Goblin2");
+        var archer = TestGame.Warrior("Archer");
+        var goblin = TestGame.Warrior("Goblin2");
 
         TestGame.Tap(0, 1);
         TestGame.Tap(0, 3);
@@ -71,7 +70,7 @@ public class Issue08PlayerTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var archer = Warrior("Archer");
+        var archer = TestGame.Warrior("Archer");
         var trap = (TrapTileView)At(MatrixType.TRAP_MATRIX, 3, 2);
         TestGame.Tap(0, 3);
         TestGame.Tap(2, 3);
@@ -111,7 +110,7 @@ public class Issue08PlayerTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var (knight, archer, goblin) = (Warrior("Knight"), Warrior("Archer"), Warrior("Goblin1"));
+        var (knight, archer, goblin) = (TestGame.Warrior("Knight"), TestGame.Warrior("Archer"), TestGame.Warrior("Goblin1"));
         var f = GameModel.StatFactors;
         (f.DAMAGE_VARIANCE, f.BLOCK_PER_SKL, f.CRITICAL_PER_SKL, f.COUNTER_PER_CRG) = (0, 0, 0, 0);
         int hit = archer.Stats.CalculatePhysicalDamage();
@@ -138,7 +137,7 @@ public class Issue08PlayerTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var (knight, goblin1, goblin2) = (Warrior("Knight"), Warrior("Goblin1"), Warrior("Goblin2"));
+        var (knight, goblin1, goblin2) = (TestGame.Warrior("Knight"), TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
         var pattern = knight.Stats.ElementalAttackPatterns[0];
         (float, float)[] Tiles(float x, float y) => pattern.GetAoePattern(new Vector2(x, y)).Select(v => (v.x, v.y)).ToArray();
         Assert.Equal(new[] { (1f, 0f), (1f, 1f), (1f, -1f) }, Tiles(1, 0));
@@ -172,7 +171,7 @@ public class Issue08PlayerTurnTests
 
         // Wave 2 has a one-shot trap on (3,1): the knight walks over it, then the archer does.
         Battle.SkipWave();
-        var (knight, archer) = (Warrior("Knight"), Warrior("Archer"));
+        var (knight, archer) = (TestGame.Warrior("Knight"), TestGame.Warrior("Archer"));
         var trap = (TrapTileView)At(MatrixType.TRAP_MATRIX, 3, 1);
         SystemModel.EventManager.TriggerEvent(new MoveWarriorEvent(knight, new GridPos(4, 1)));
         SystemModel.EventManager.TriggerEvent(new CombatEvent(CombatEventEnum.PLAY_ANIMS));

@@ -5,7 +5,6 @@ using Xunit;
 
 public class Issue09BuffTests
 {
-    static WarriorView Warrior(string name) => TestGame.Find("GridView/Board/" + name).GetComponent<WarriorView>();
     static GameObject Bar => TestGame.Find("BuffGroup");
 
     static void StartWithBuffs(params string[] buffs)
@@ -26,7 +25,7 @@ public class Issue09BuffTests
     public void EachBuffKindDroppedOnItsTargetHealsFillsManaDamagesOrSetsAnEffect()
     {
         StartWithBuffs("Health", "Mana", "Mana", "Bomb", "Poison", "Freeze");
-        var (knight, goblin1, goblin2) = (Warrior("Knight"), Warrior("Goblin1"), Warrior("Goblin2"));
+        var (knight, goblin1, goblin2) = (TestGame.Warrior("Knight"), TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
 
         knight.Stats.Health = 10;
         Drop("Health", knight);
@@ -79,15 +78,15 @@ public class Issue09BuffTests
 
         // With room in the bar again, a goblin's certain first drop (a health buff) flies in.
         BattleModel.Waves[0].enemies.ForEach(e => e.itemDropData[0].dropChance = 1);
-        var goblin = Warrior("Goblin1");
+        var goblin = TestGame.Warrior("Goblin1");
         goblin.Stats.Health = 1;
-        SystemModel.EventManager.TriggerEvent(new AttackWarriorEvent(Warrior("Archer"), goblin.CurrentGridPos));
+        SystemModel.EventManager.TriggerEvent(new AttackWarriorEvent(TestGame.Warrior("Archer"), goblin.CurrentGridPos));
         SystemModel.EventManager.TriggerEvent(new CombatEvent(CombatEventEnum.PLAY_ANIMS));
         TestGame.Frames(200);
         Assert.False(goblin.gameObject.activeSelf);
         Assert.Equal("HealthBuff(Clone)", Bar.transform.GetChild(5).name);
 
-        var (knight, goblin2) = (Warrior("Knight"), Warrior("Goblin2"));
+        var (knight, goblin2) = (TestGame.Warrior("Knight"), TestGame.Warrior("Goblin2"));
         var effects = TestGame.Get<StatusEffectController>(Object.FindObjectOfType<BattleEngine>(), "_statusEffectController");
         effects.ApplyStatusEffect(new StatusEffectValues { type = StatusEffect.FROZEN, duration = 1 }, goblin2);
         Assert.Contains(goblin2, effects.TickStatusEffects(BattleModel.Enemies));

@@ -6,7 +6,6 @@ using Xunit;
 
 public class Issue10EnemyTurnTests
 {
-    static WarriorView Warrior(string name) => TestGame.Find("GridView/Board/" + name).GetComponent<WarriorView>();
     static int Distance(WarriorView a, WarriorView b) => BattleUtils.Distance(a.CurrentGridPos, b.CurrentGridPos);
 
     static void EnemyTurn()
@@ -21,7 +20,7 @@ public class Issue10EnemyTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var (archer, goblin) = (Warrior("Archer"), Warrior("Goblin2"));
+        var (archer, goblin) = (TestGame.Warrior("Archer"), TestGame.Warrior("Goblin2"));
         EnemyTurn();
         Assert.Equal(3, Distance(goblin, archer));
         EnemyTurn();
@@ -36,7 +35,7 @@ public class Issue10EnemyTurnTests
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
         Battle.SkipWave();
-        var (knight, archer, wolf) = (Warrior("Knight"), Warrior("Archer"), Warrior("Wolf2"));
+        var (knight, archer, wolf) = (TestGame.Warrior("Knight"), TestGame.Warrior("Archer"), TestGame.Warrior("Wolf2"));
         knight.Stats.Health = 5;
         int before = Distance(wolf, knight);
         EnemyTurn();
@@ -51,7 +50,7 @@ public class Issue10EnemyTurnTests
         TestGame.StartBattle("2Cave", "3");
         Battle.SkipWave();
         Battle.SkipWave();
-        var (archer, boss) = (Warrior("Archer"), Warrior("WolfBoss1"));
+        var (archer, boss) = (TestGame.Warrior("Archer"), TestGame.Warrior("WolfBoss1"));
         EnemyTurn();
         Assert.Contains("SpineVOX: battle_roar", TestGame.Log);
         Assert.Equal(1, Distance(boss, archer));
@@ -64,7 +63,7 @@ public class Issue10EnemyTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var (knight, archer, goblin1, goblin2) = (Warrior("Knight"), Warrior("Archer"), Warrior("Goblin1"), Warrior("Goblin2"));
+        var (knight, archer, goblin1, goblin2) = (TestGame.Warrior("Knight"), TestGame.Warrior("Archer"), TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
         var grid = BattleModel.GridController;
         var targeting = new TargetingAIComponent(grid, goblin2);
         Assert.Same(archer, targeting.UpdateTarget(BattleModel.Players));

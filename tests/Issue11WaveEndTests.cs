@@ -6,7 +6,6 @@ using Xunit;
 
 public class Issue11WaveEndTests
 {
-    static WarriorView Warrior(string name) => TestGame.Find("GridView/Board/" + name).GetComponent<WarriorView>();
     static string Text(string path) => TestGame.Find(path).GetComponent<Text>().text;
 
     /// <summary>Each defender falls to one blow of the attacker, as a tap on its highlight would give.</summary>
@@ -26,19 +25,19 @@ public class Issue11WaveEndTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var archer = Warrior("Archer");
+        var archer = TestGame.Warrior("Archer");
         archer.Stats.Health = 20;
         var engine = TestGame.Find("BattleEngine");
-        Defeat(archer, Warrior("Goblin1"), Warrior("Goblin2"));
+        Defeat(archer, TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
         Battle.NextTurn(engine);
         Assert.Equal(1, BattleModel.CurrentWave);
-        Assert.Equal(20, Warrior("Archer").Stats.Health);
+        Assert.Equal(20, TestGame.Warrior("Archer").Stats.Health);
         Assert.NotNull(TestGame.Find("GridView/Board/Wolf2"));
         Assert.Contains("WAVE_COMPLETED battle=1Forest wave=0 status=win", TestGame.Log);
         Assert.Contains("WAVE_STARTED battle=1Forest wave=1 status=new", TestGame.Log);
         Assert.Contains("snapshot LEVEL_WAVE2", TestGame.Log);
 
-        Defeat(Warrior("Archer"), Warrior("Goblin1"), Warrior("Wolf2"));
+        Defeat(TestGame.Warrior("Archer"), TestGame.Warrior("Goblin1"), TestGame.Warrior("Wolf2"));
         TestGame.Until(() => TestGame.Find("BattleWon(Clone)") != null);
         Assert.Contains("snapshot LEVEL_END", TestGame.Log);
         Assert.Contains("BATTLE_COMPLETED", TestGame.Log);
@@ -61,8 +60,8 @@ public class Issue11WaveEndTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        var goblin = Warrior("Goblin1");
-        Defeat(goblin, Warrior("Knight"), Warrior("Archer"));
+        var goblin = TestGame.Warrior("Goblin1");
+        Defeat(goblin, TestGame.Warrior("Knight"), TestGame.Warrior("Archer"));
         TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
         Assert.Contains("snapshot LEVEL_END", TestGame.Log);
         Assert.Equal("Revive for 30", Text("ReviveButton/Label"));
@@ -81,7 +80,7 @@ public class Issue11WaveEndTests
         Assert.All(BattleModel.Players, p => Assert.Equal(p.Stats.MaxHealth, p.Stats.Health));
         Assert.Equal(2, BattleModel.Enemies.Count(e => e.Stats.Health > 0));
 
-        Defeat(Warrior("Goblin2"), Warrior("Knight"), Warrior("Archer"));
+        Defeat(TestGame.Warrior("Goblin2"), TestGame.Warrior("Knight"), TestGame.Warrior("Archer"));
         TestGame.Until(() => TestGame.Find("SurrenderButton") != null);
         TestGame.Frames(60);
         Engine.Click(TestGame.Find("SurrenderButton"));
@@ -96,7 +95,7 @@ public class Issue11WaveEndTests
     {
         TestGame.Boot();
         TestGame.StartBattle("0Tutorial", "1");
-        Defeat(Warrior("Goblin1"), Warrior("Knight"), Warrior("Archer"));
+        Defeat(TestGame.Warrior("Goblin1"), TestGame.Warrior("Knight"), TestGame.Warrior("Archer"));
         TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
         Assert.Null(TestGame.Find("SurrenderButton"));
         TestGame.Frames(60);
@@ -104,7 +103,7 @@ public class Issue11WaveEndTests
         Engine.Click(TestGame.Find("ReviveButton"));
         Battle.NextTurn(engine);
 
-        Defeat(Warrior("Knight"), Warrior("Goblin1"), Warrior("Goblin2"));
+        Defeat(TestGame.Warrior("Knight"), TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
         TestGame.Until(() => Application.loadedLevelName == "MetaMap" && TestGame.Find("MetaMap") != null, 3000, true);
         Assert.DoesNotContain("window shown: BATTLE_WON", TestGame.Log);
         Assert.Equal(70, GameModel.CurrencyModel.Gold);
@@ -125,7 +124,7 @@ public class Issue11WaveEndTests
         Assert.Equal(new[] { (10, 0), (3, 55) }, BattleModel.PartyStatsList.Select(s => (s.Level, s.Experience)));
         Assert.Equal(1, GameModel.PartyModel.ActivePartyMembers[1].currentLevel);
 
-        Defeat(Warrior("Goblin1"), Warrior("Knight"), Warrior("Archer"));
+        Defeat(TestGame.Warrior("Goblin1"), TestGame.Warrior("Knight"), TestGame.Warrior("Archer"));
         TestGame.Until(() => TestGame.Find("BattleLost(Clone)") != null);
         TestGame.Frames(60);
         Assert.False(TestGame.Find("ReviveButton").GetComponent<Button>().interactable);

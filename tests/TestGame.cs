@@ -81,6 +81,9 @@ public static class TestGame
     public static Vector3 Tile(int x, int y) =>
         GameObject.Find("GridView").transform.Find("Board").position + GridView.TilePosition(new GridPos { x = x, y = y }) + new Vector3(0, GameModel.TileSize / 2);
 
+    /// <summary>A warrior on the battle board by its object name, e.g. "Knight" or "Goblin1".</summary>
+    public static WarriorView Warrior(string name) => Find("GridView/Board/" + name).GetComponent<WarriorView>();
+
     public static GameObject Tap(int x, int y)
     {
         var hit = Engine.MouseDown(Tile(x, y));

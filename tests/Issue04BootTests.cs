@@ -3,7 +3,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-public class BootTests
+public class Issue04BootTests
 {
     [Fact]
     public void BootsThroughBootstrapToTheTitleWithDataAndANewSave()
