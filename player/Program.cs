@@ -107,6 +107,8 @@ public static class Program
         {
             var rt = (RectTransform)go.transform;
             var at = rt.anchorMin != new Vector2(0.5f, 0.5f) ? " anchor " + rt.anchorMin : " at " + (Vector2)go.transform.position;
+            var tile = go.GetComponentInParent<ITileView>();
+            if (tile != null) at += $" tile ({tile.CurrentGridPos.x}, {tile.CurrentGridPos.y})";
             foreach (var c in go.GetComponents<Component>())
                 switch (c)
                 {
