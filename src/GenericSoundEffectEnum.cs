@@ -1,12 +1,7 @@
 public enum GenericSoundEffectEnum
 {
     BREAKABLE,
-    HIT,
-    BLOCK,
-    CRITICAL,
-    HEAL,
     POISON,
-    FREEZE,
     TRAP,
     BUFF
 }

@@ -1,7 +1,5 @@
 public enum UserInterfaceSoundEffectEnum
 {
     UI_CLICK,
-    UI_BATTLE_LOST,
-    UI_BATTLE_WON,
-    UI_LEVEL_UP
+    UI_BATTLE_LOST
 }

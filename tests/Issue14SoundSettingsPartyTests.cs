@@ -38,11 +38,11 @@ public class Issue14SoundSettingsPartyTests
         var battle = UnityEngine.Object.FindObjectOfType<BattleSFX>();
         TestGame.ClearLog();
 
-        audio.PlaySoundEffect(UserInterfaceSFX.GetUserInterfaceSoundEffect("ui_level_up"));
+        audio.PlaySoundEffect(UserInterfaceSFX.GetUserInterfaceSoundEffect("ui_battle_lost"));
         audio.PlaySoundEffect(battle.GetFrontEndSfxFromName("breakable"));
         audio.PlaySoundEffect(battle.GetSpineSfxFromName("VOX_roar"));
         audio.PlaySoundEffect(battle.GetSpineSfxFromName("VOX_step"));
-        Assert.Equal(new[] { "[audio] UserInterface: ui_level_up", "[audio] Generic: battle_breakable", "[audio] SpineVOX: battle_roar",
+        Assert.Equal(new[] { "[audio] UserInterface: ui_battle_lost", "[audio] Generic: battle_breakable", "[audio] SpineVOX: battle_roar",
             "[audio] SpineFootsteps: battle_step" }, Array.ConvertAll(TestGame.Log.Trim().Split('\n'), l => l.Split(" (")[0]));
         Assert.Throws<KeyNotFoundException>(() => battle.GetSpineSfxFromName("ROAR"));
         Assert.Throws<KeyNotFoundException>(() => battle.GetFrontEndSfxFromName("Breakable!"));
