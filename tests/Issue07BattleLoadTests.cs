@@ -5,21 +5,6 @@ using System.Threading;
 using UnityEngine;
 using Xunit;
 
-// After a wave change PlayerTurn still sees the old wave's moves, so these wait for the old engine to go
-// and the new wave's End Turn button to come alive.
-public static class Battle
-{
-    public static void NextTurn(GameObject oldEngine) =>
-        TestGame.Until(() => oldEngine == null && TestGame.Find("EndTurnButton")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 6000, true);
-
-    public static void SkipWave()
-    {
-        var engine = TestGame.Find("BattleEngine");
-        TestGame.Run("console SkipWave");
-        NextTurn(engine);
-    }
-}
-
 public class Issue07BattleLoadTests
 {
     static string At(MatrixType type, int x, int y) => (BattleModel.GridController.GetMatrixByType(type)[y][x] as Component)?.name;

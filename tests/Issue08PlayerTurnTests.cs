@@ -170,7 +170,7 @@ public class Issue08PlayerTurnTests
         Assert.Null(PathFinder.FindPath(new GridPos(0, 1), p => p.x == 3 && p.y == 0, BattleModel.GridController.IsWalkable));
 
         // Wave 2 has a one-shot trap on (3,1): the knight walks over it, then the archer does.
-        Battle.SkipWave();
+        TestGame.SkipWave();
         var (knight, archer) = (TestGame.Warrior("Knight"), TestGame.Warrior("Archer"));
         var trap = (TrapTileView)At(MatrixType.TRAP_MATRIX, 3, 1);
         SystemModel.EventManager.TriggerEvent(new MoveWarriorEvent(knight, new GridPos(4, 1)));

@@ -34,7 +34,7 @@ public class Issue10EnemyTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("1Forest", "2");
-        Battle.SkipWave();
+        TestGame.SkipWave();
         var (knight, archer, wolf) = (TestGame.Warrior("Knight"), TestGame.Warrior("Archer"), TestGame.Warrior("Wolf2"));
         knight.Stats.Health = 5;
         int before = Distance(wolf, knight);
@@ -48,8 +48,8 @@ public class Issue10EnemyTurnTests
     {
         TestGame.Boot();
         TestGame.StartBattle("2Cave", "3");
-        Battle.SkipWave();
-        Battle.SkipWave();
+        TestGame.SkipWave();
+        TestGame.SkipWave();
         var (archer, boss) = (TestGame.Warrior("Archer"), TestGame.Warrior("WolfBoss1"));
         EnemyTurn();
         Assert.Contains("SpineVOX: battle_roar", TestGame.Log);

@@ -29,7 +29,7 @@ public class Issue11WaveEndTests
         archer.Stats.Health = 20;
         var engine = TestGame.Find("BattleEngine");
         Defeat(archer, TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
-        Battle.NextTurn(engine);
+        TestGame.NextTurn(engine);
         Assert.Equal(1, BattleModel.CurrentWave);
         Assert.Equal(20, TestGame.Warrior("Archer").Stats.Health);
         Assert.NotNull(TestGame.Find("GridView/Board/Wolf2"));
@@ -73,7 +73,7 @@ public class Issue11WaveEndTests
         Assert.Equal(70, GameModel.CurrencyModel.Gold);
         TestGame.Frames(1);
         Assert.Equal("98", Text("BattleLost(Clone)/GoldText"));
-        Battle.NextTurn(engine);
+        TestGame.NextTurn(engine);
         Assert.Equal(0, BattleModel.CurrentWave);
         Assert.Contains("WAVE_STARTED battle=1Forest wave=0 status=revive", TestGame.Log);
         Assert.Equal(2, TestGame.Log.Split("trigger ON_WAVE_START").Length - 1);
@@ -101,7 +101,7 @@ public class Issue11WaveEndTests
         TestGame.Frames(60);
         var engine = TestGame.Find("BattleEngine");
         Engine.Click(TestGame.Find("ReviveButton"));
-        Battle.NextTurn(engine);
+        TestGame.NextTurn(engine);
 
         Defeat(TestGame.Warrior("Knight"), TestGame.Warrior("Goblin1"), TestGame.Warrior("Goblin2"));
         TestGame.Until(() => Application.loadedLevelName == "MetaMap" && TestGame.Find("MetaMap") != null, 3000, true);

@@ -77,6 +77,18 @@ public static class TestGame
     public static void PlayerTurn() =>
         Until(() => Application.loadedLevelName == "Battle" && BattleModel.PlayerMovesRemaining > 0 && !GameModel.IsPaused, 6000, true);
 
+    /// <summary>After a wave change PlayerMovesRemaining still holds the old wave's moves, so this waits
+    /// for the old engine to go and the new wave's End Turn button to come alive.</summary>
+    public static void NextTurn(GameObject oldEngine) =>
+        Until(() => oldEngine == null && Find("EndTurnButton")?.GetComponent<UnityEngine.UI.Button>().interactable == true, 6000, true);
+
+    public static void SkipWave()
+    {
+        var engine = Find("BattleEngine");
+        Run("console SkipWave");
+        NextTurn(engine);
+    }
+
     /// <summary>The world point at the middle of grid tile (x, y), where a tap reaches what stands there.</summary>
     public static Vector3 Tile(int x, int y) =>
         GameObject.Find("GridView").transform.Find("Board").position + GridView.TilePosition(new GridPos { x = x, y = y }) + new Vector3(0, GameModel.TileSize / 2);
