@@ -45,7 +45,7 @@ public class BattleParser
 		}
 		foreach (JSONNode breakable in node["breakables"].AsArray)
 		{
-			wave.breakables.Add(new BreakableTile { pos = Pos(breakable), hits = Math.Max(1, breakable["hits"].AsInt) });
+			wave.breakables.Add(new BreakableTile { pos = Pos(breakable), hits = breakable["hits"].AsInt });
 		}
 		foreach (JSONNode member in node["party"].AsArray)
 		{
@@ -57,7 +57,7 @@ public class BattleParser
 			var enemy = new EnemyBattleData
 			{
 				enemyName = enemyNode["name"].Value,
-				level = Math.Max(1, enemyNode["level"].AsInt),
+				level = enemyNode["level"].AsInt,
 				pos = Pos(enemyNode),
 				direction = Direction(enemyNode),
 				itemDropData = new List<BattleItemDropData>()

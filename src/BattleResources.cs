@@ -5,5 +5,5 @@ public class BattleResources
 {
 	public GameObject dungeonPrefab;
 	public Dictionary<string, GameObject> warriorPrefabs;
-	public Dictionary<string, AssetBundle> assetBundles = new Dictionary<string, AssetBundle>();
+	public Dictionary<string, AssetBundle> assetBundles;
 }

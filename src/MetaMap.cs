@@ -1,6 +1,6 @@
 /*
  * The map of battle nodes. Nodes take taps only while the map is Interactive (the title screen
- * turns it off until play is pressed). A tap on an open node shows the level detail pop up beside
+ * turns it off until play is pressed) and no conversation pauses the game. A tap on an open node shows the level detail pop up beside
  * it; its Go starts that node's battle.
  */
 using UnityEngine;
@@ -50,7 +50,7 @@ public class MetaMap : MonoBehaviour
 
     public void OnNodeTapped(MapNode node)
     {
-        if (!Interactive)
+        if (!Interactive || GameModel.IsPaused)
         {
             return;
         }
@@ -67,10 +67,7 @@ public class MetaMap : MonoBehaviour
 
     private void HideLevelDetail()
     {
-        if (levelDetailPopUp != null)
-        {
-            levelDetailPopUp.gameObject.SetActive(false);
-        }
+        levelDetailPopUp.gameObject.SetActive(false);
     }
 
     private void OnGoPressed(string battleId, string mapNodeId)

@@ -97,14 +97,15 @@ public static class PersistanceSystem
 
     private static void Load(string json)
     {
-        _data = new Dictionary<string, string>(NewPlayer);
+        var data = new Dictionary<string, string>(NewPlayer);
         using (JsonDocument document = JsonDocument.Parse(json))
         {
             foreach (JsonProperty property in document.RootElement.EnumerateObject())
             {
-                _data[property.Name] = property.Value.ValueKind == JsonValueKind.String ? property.Value.GetString() : property.Value.GetRawText();
+                data[property.Name] = property.Value.ValueKind == JsonValueKind.String ? property.Value.GetString() : property.Value.GetRawText();
             }
         }
+        _data = data;
 
         GameModel.CompletedMapNodes = GetValueFor("Completed_Nodes").Split(',').Where(node => node != string.Empty).ToList();
         GameModel.LastCompletedMapNode = GetValueFor("Last_Level_Completed");

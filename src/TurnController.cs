@@ -125,7 +125,7 @@ public class TurnController
 	private void StartPlayerTurn()
 	{
 		_frozen = _statusEffectController.TickStatusEffects(BattleModel.Players);
-		_battleUI.AnimateOverlayMessage("Your Turn", () =>
+		_battleUI.AnimateOverlayMessage(LocalizationManager.GetText("battle_text_your_turn"), () =>
 		{
 			if (_battleOver)
 			{
@@ -165,7 +165,7 @@ public class TurnController
 		BattleModel.PlayerMovesRemaining = 0;
 		_battleUI.ResetForEnemyTurn();
 		_battleUI.ToggleInteractiveUIShown(false);
-		_battleUI.AnimateOverlayMessage("Enemy Turn", StartEnemyTurn);
+		_battleUI.AnimateOverlayMessage(LocalizationManager.GetText("battle_text_enemy_turn"), StartEnemyTurn);
 	}
 
 	private void StartEnemyTurn()

@@ -27,7 +27,7 @@ public class WarriorStats
 
 		AttributeWeights weights = _class.weights;
 		float points = _class.basePoints + (level - 1) * _factors.POINTS_PER_LEVEL;
-		float total = Mathf.Max(1, weights.STR + weights.SKL + weights.CRG + weights.WIS);
+		float total = weights.STR + weights.SKL + weights.CRG + weights.WIS;
 		_strength = points * weights.STR / total;
 		_skill = points * weights.SKL / total;
 		_courage = points * weights.CRG / total;

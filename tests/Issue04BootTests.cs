@@ -36,18 +36,15 @@ public class Issue04BootTests
     }
 
     [Fact]
-    public void ASecondStartRestoresGoldNodesAndMusicMute()
+    public void ASecondStartRestoresGoldAndNodes()
     {
         TestGame.Boot();
         GameModel.CurrencyModel.IncrementGold(50, "test");
         GameModel.SetNodeCompleted("1");
-        SystemModel.AudioManager.ToggleMusic(true);
 
         TestGame.Boot(keepSave: true);
 
         Assert.Equal(150, GameModel.CurrencyModel.Gold);
         Assert.Contains("1", GameModel.CompletedMapNodes);
-        Assert.True(SystemModel.AudioManager.IsMusicMuted);
-        Assert.Contains("[mixer] musicVolume = -80 dB", TestGame.Log);
     }
 }

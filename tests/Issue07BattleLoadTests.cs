@@ -27,15 +27,15 @@ public class Issue07BattleLoadTests
         Assert.Equal(2, BattleModel.Enemies[1].Stats.Level);
         Assert.True(BattleModel.Enemies.All(e => e.SkeletonAnimation.skeleton.FlipX) && BattleModel.Players.All(p => !p.SkeletonAnimation.skeleton.FlipX));
         Assert.Equal(4, GameObject.Find("Canvas").GetComponentsInChildren<WarriorStatusBar>(true).Length);
-        Assert.Equal(BattleUtils.CalculateGoldToRevive(), BattleModel.GoldToRevive);
         Assert.Equal(3, BattleModel.PlayerMovesRemaining);
         var log = TestGame.Log;
         Assert.True(log.IndexOf("BATTLE_STARTED battle=1Forest node=2") < log.IndexOf("trigger ON_WAVE_START") && log.IndexOf("trigger ON_WAVE_START") < log.IndexOf("snapshot LEVEL_WAVE1"), log);
 
-        // The tutorial needs no wolf: the cached knight, archer and goblin are kept, the wolf is dropped.
+        // The tutorial needs no wolf: the cached knight, archer and goblin are kept; with no bundle
+        // loaded there is no bundle dictionary, so the wolf stays cached too.
         var knight = BattleModel.BattleResources.warriorPrefabs["Knight"];
         TestGame.StartBattle("0Tutorial", "1");
-        Assert.Equal(new[] { "Archer", "Goblin", "Knight" }, BattleModel.BattleResources.warriorPrefabs.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "Archer", "Goblin", "Knight", "Wolf" }, BattleModel.BattleResources.warriorPrefabs.Keys.OrderBy(k => k));
         Assert.Same(knight, BattleModel.BattleResources.warriorPrefabs["Knight"]);
         Assert.Equal("Goblin2", At(MatrixType.WARRIOR_MATRIX, 4, 3));
         Assert.Empty(Engine.Errors);

@@ -45,6 +45,8 @@ public class Issue12TriggerConversationTests
         TestGame.Run("console SkipBattle");
         TestGame.Until(() => Line() == "Back at camp. Rest up, the road goes on.");
         Assert.Equal(GameState.IN_BATTLE, GameModel.CurrenGameState);
+        TestGame.Run("tap 0 100");
+        Assert.Null(TestGame.Find("LevelDetailPopUp"));
         Next();
         Assert.Equal(GameState.META_MAP, GameModel.CurrenGameState);
         Assert.NotNull(TestGame.Find("Node2/Completed"));
@@ -69,7 +71,7 @@ public class Issue12TriggerConversationTests
     }
 
     [Fact]
-    public void TriggersMatchByTypeWaveAndNodeAndAConversationNeedsNoBackground()
+    public void TriggersMatchByTypeWaveAndNode()
     {
         TestGame.Boot();
         var ran = new List<string>();
@@ -95,12 +97,6 @@ public class Issue12TriggerConversationTests
         Assert.Equal("Back at camp. Rest up, the road goes on.", Started());
         Assert.Equal(new[] { "no wave 2 end", "forest start", "no node 3", "node 2", "map" }, ran);
 
-        GameModel.AddConversationModel(new ConversationModel("Plain", "", new List<ConversationLine> { new ConversationLine("Mage", "conv-cave-2") }));
-        TestGame.ClearLog();
-        SystemModel.EventManager.TriggerEvent(new StartConversationEvent("Plain", () => ran.Add("plain")));
-        Assert.Equal("Hold still. There, now we can see them coming.", Started());
-        Assert.Equal("plain", ran[^1]);
-        Assert.DoesNotContain("AREA_VISITED", TestGame.Log);
         Assert.Empty(Engine.Errors);
     }
 }

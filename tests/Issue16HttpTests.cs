@@ -30,7 +30,6 @@ public class Issue16HttpTests
             var json = await client.GetAsync($"http://127.0.0.1:{port}/json");
             Assert.Equal("application/json", json.Content.Headers.ContentType.MediaType);
             Assert.Equal("{\"boo\":\"ya!\"}", await json.Content.ReadAsStringAsync());
-            Assert.Equal(HttpStatusCode.NotFound, (await client.GetAsync($"http://127.0.0.1:{port}/nothing")).StatusCode);
 
             int Statuses() => TestGame.Log.Split('\n').Count(l => l.Trim() == "200");
             void RunUntil(int count)

@@ -12,7 +12,6 @@ namespace HTTP
     {
         internal readonly Dictionary<string, string> Values = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public void Set(string name, string value) => Values[name] = value;
-        public string Get(string name) => Values.TryGetValue(name, out var v) ? v : null;
     }
 
     public class Response

@@ -6,7 +6,7 @@ using UnityEngine;
 
 namespace SchizoWeb
 {
-    public enum HttpMethod { Get, Post }
+    public enum HttpMethod { Get }
 
     public class ServiceResponse
     {
@@ -20,16 +20,10 @@ namespace SchizoWeb
         {
             Url = url;
             File = file;
-            RequestType = requestType;
-            ShouldContainHeader = shouldContainHeader;
-            Tags = tags;
         }
 
         public string Url { get; }
         public string File { get; }
-        public HttpMethod RequestType { get; }
-        public bool ShouldContainHeader { get; }
-        public object[] Tags { get; }
         public string ContentType { get; set; }
         /// <summary>Given the decoded JSON body (MiniJSON objects).</summary>
         public Action<object> SuccessCallback { get; set; }

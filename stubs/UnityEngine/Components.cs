@@ -169,11 +169,8 @@ namespace UnityEngine
         [SerializeField] float m_Pitch = 1;
         public float volume { get => m_Volume; set => m_Volume = value; }
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
-        public AudioClip lastPlayed { get; private set; }
-
         public void PlayOneShot(AudioClip clip)
         {
-            lastPlayed = clip;
             Debug.Log($"[audio] {gameObject?.name}: {clip?.name} (volume {volume:0.##}, pitch {pitch:0.##})");
         }
     }

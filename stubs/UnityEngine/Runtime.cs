@@ -14,7 +14,6 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1;
         public static float deltaTime => Step * timeScale;
         public static float unscaledDeltaTime => Step;
-        public static float fixedDeltaTime => Step;
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         // Frames are simulated, so real time advances by one frame's step per frame.
@@ -48,8 +47,8 @@ namespace UnityEngine
             Console.WriteLine($"Exception: {e.GetType().Name}: {e.Message}\n  {e.StackTrace?.Split('\n')[0].Trim()}");
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsEditor, Android, IPhonePlayer }
-    public enum SystemLanguage { English, French, German, Spanish, Unknown }
+    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum SystemLanguage { English }
 
     public static class Application
     {

@@ -1,5 +1,5 @@
 // Stand-in for UnityEngine.UI (Text, Image, Button), UnityEngine.Events, UnityEngine.EventSystems and
-// UnityEngine.Audio (mixer and snapshots, which keep their state and write a log line).
+// UnityEngine.Audio (mixer and snapshots, which write a log line).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -80,24 +80,19 @@ namespace UnityEngine.Audio
 {
     public class AudioMixer : Object
     {
-        readonly Dictionary<string, float> _values = new Dictionary<string, float>();
         public AudioMixer() { name = "Mixer"; }
         public bool SetFloat(string name, float value)
         {
-            _values[name] = value;
             Debug.Log($"[mixer] {name} = {value} dB");
             return true;
         }
-        public bool GetFloat(string name, out float value) => _values.TryGetValue(name, out value);
     }
 
     public class AudioMixerSnapshot : Object
     {
         public AudioMixerSnapshot(string name) { this.name = name; }
-        public static AudioMixerSnapshot Current { get; private set; }
         public void TransitionTo(float timeToReach)
         {
-            Current = this;
             Debug.Log($"[mixer] snapshot {name} over {timeToReach}s");
         }
     }

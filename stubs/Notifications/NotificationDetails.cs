@@ -1,3 +1,6 @@
+/*
+ * Local notifications (a device): one notification as NotificationManager schedules it.
+ */
 public class NotificationDetails
 {
     public readonly int Id;
