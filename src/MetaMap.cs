@@ -1,7 +1,7 @@
 /*
  * The map of battle nodes. Nodes take taps only while the map is Interactive (the title screen
- * turns it off until play is pressed) and no conversation pauses the game. A tap on an open node shows the level detail pop up beside
- * it; its Go starts that node's battle.
+ * turns it off until play is pressed) and no conversation pauses the game. A tap on an open node
+ * shows the level detail pop up beside it; its Go starts that node's battle.
  */
 using UnityEngine;
 
