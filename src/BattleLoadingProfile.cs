@@ -53,9 +53,9 @@ public class BattleLoadingProfile : ILoadingProfile
     public float GetLoadingProgress()
     {
         // Example: two steps done and the dungeon loader at 0.4 gives 2*0.25 + 0.4*0.25 = 0.6.
-        // After the last step, the warrior loader's fraction is still added, so the value can go
-        // above 1.
-        return (_itemsLoaded * _progressPerItem) + ((_itemLoading.GetLoadProgress()) * _progressPerItem);
+        // After the last step, the warrior loader's fraction is no longer added, so the value stops
+        // at 1.
+        return (_itemsLoaded * _progressPerItem) + (_itemsLoaded < ITEMS_TO_LOAD ? _itemLoading.GetLoadProgress() * _progressPerItem : 0);
     }
 
     public bool RequiresLoadingScreen()

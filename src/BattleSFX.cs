@@ -88,11 +88,10 @@ public class BattleSFX : MonoBehaviour
     public SpineSoundEffect GetSpineSfxFromName(string sfxName)
     {
         // Every Spine SFX will start with a prefix (eg. "VOX_", or "FTST_"), in which case we can just refactor this string.
-        var refactorString = sfxName.Substring(4).ToUpper();
+        var refactorString = sfxName.Substring(sfxName.IndexOf('_') + 1).ToUpper();
 
-        // The name has already lost its first four characters and been upper-cased, so "VOX_roar"
-        // is looked up as "ROAR"; a name shorter than four characters makes Substring throw
-        // ArgumentOutOfRangeException first.
+        // The name has already lost its prefix up to the first underscore and been upper-cased, so
+        // "VOX_roar" and "FTST_roar" are both looked up as "ROAR".
         if (!_spineSfxDictionary.ContainsKey(refactorString))
         {
             throw new KeyNotFoundException("Could not find the Battle SFX : " + refactorString);

@@ -113,6 +113,7 @@ public static class BuffDragHandler
 	{
 		_selectedBuff = null;
 		IsDragging = false;
+		DisableEnemyColliders();
 	}
 	private static bool HandlesStatusBuff(WarriorView targetWarrior)
 	{
@@ -170,6 +171,7 @@ public static class BuffDragHandler
 	{
 		if(IsDragging)
 		{
+			ResetAoePreview();
 			ResetBuffPosition();
 			_battleUIView.ToggleStatusIndicators(false, null);
 		}

@@ -42,8 +42,8 @@ public class ConversationLoadingProfile : ILoadingProfile
 
     public float GetLoadingProgress()
     {
-        // _itemLoading stays null when the sprite was cached or the load hasn't started, so
-        // progress is just 0 or 1.
+        // _itemLoading is null when the sprite was cached, the load hasn't started or it has
+        // finished, so progress is just 0 or 1.
         if (_itemLoading != null)
         {
             return (_progressPerItem * _itemsLoaded) + ((_itemLoading.GetLoadProgress()) * _progressPerItem);
@@ -110,6 +110,8 @@ public class ConversationLoadingProfile : ILoadingProfile
     private void OnSceneLoaded()
     {
         _itemsLoaded++;
+        // Cleared so that the finished sprite's fraction is not added on top of the count.
+        _itemLoading = null;
         
         ConversationEngine conversationEngine = GameObject.Find("ConversationEngine").GetComponent<ConversationEngine>();
         conversationEngine.SetupConversationView();

@@ -84,7 +84,7 @@ public class EnemyController
 		int randomIndex;
 		for (int i = 0; i < activeEnemies.Count; i++)
 		{
-			randomIndex = Mathf.RoundToInt(UnityEngine.Random.value * (activeEnemies.Count - 1));
+			randomIndex = UnityEngine.Random.Range(i, activeEnemies.Count);
 			swap = activeEnemies[i];
 			activeEnemies[i] = activeEnemies[randomIndex];
 			activeEnemies[randomIndex] = swap;

@@ -140,6 +140,7 @@ static public class GameModel
     {
         try
         {
+            if (_currentServicesModel == null) throw new System.NullReferenceException();
             return _currentServicesModel;
         }
         catch

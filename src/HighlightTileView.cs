@@ -76,7 +76,7 @@ public class HighlightTileView : MonoBehaviour, ITileView
             _spriteRenderer.color = breakableMatrix[gridPos.y][gridPos.x] != null ? breakableTargetHighlightColor : enemyTargetHighlightColor ;
         }
 
-        _animationValue = -0.02f;
+        if (TileType != TileTypeEnum.AOEHighlight) _animationValue = -0.02f;
         _animatingColor = _spriteRenderer.color;
 
         _collider = gameObject.GetComponent<BoxCollider2D>();

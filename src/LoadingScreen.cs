@@ -135,11 +135,12 @@ public class LoadingScreen : MonoBehaviour
 
     /// <summary>
     /// Can be reached from the profile's callback and from Update. For visible screens, the
-    /// callback is ignored until the shown progress reaches 1, and Update then completes the load.
+    /// callback is ignored until the shown progress reaches 1, and Update then completes the load;
+    /// a callback that arrives after the load has completed is ignored too.
     /// </summary>
     private void OnLoadComplete()
     {
-        if (_loadProgress < 1 && _loadingProfile.RequiresLoadingScreen())
+        if (!_loading || (_loadProgress < 1 && _loadingProfile.RequiresLoadingScreen()))
             return;
 
         if (_loadingProfileQueue.Count > 0)

@@ -54,7 +54,10 @@ public class PartyModel
             if (unlockedMembers.name == warriorName)
             {
                 containsPartyMember = false;
-                ActivePartyMembers.Add(unlockedMembers);
+                if (ActivePartyMembers.Count < 3 && !ActivePartyMembers.Contains(unlockedMembers))
+                {
+                    ActivePartyMembers.Add(unlockedMembers);
+                }
             }
         }
         if (containsPartyMember)
@@ -104,6 +107,7 @@ public class PartyModel
         }
 
         PersistPartyMembers();
+        PersistPartyStatuses();
     }
 
 

@@ -23,7 +23,7 @@ public class TutorialController : MonoBehaviour
             if (!GameModel.Tutorials[tutorialId].OneShot || !_completedTutorials.Contains(tutorialId))
             {
                 _currentTutorial = GameModel.Tutorials[tutorialId];
-                _tutorialSteps = _currentTutorial.Steps;
+                _tutorialSteps = new List<TutorialStepData>(_currentTutorial.Steps);
                 StartCoroutine(ShowTutorial());
             }
         }

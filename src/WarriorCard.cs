@@ -111,7 +111,7 @@ public class WarriorCard : MonoBehaviour {
     // Called on an Animation Event.
     // Immediate change the animation when level up occurs through the animation.
     public void AnimatorIncrementLevel() {
-        if (_partyMember.currentLevel == 10) {
+        if (currentLevelText.text == maxLevelText.text) {
             return;
         }
 

@@ -140,6 +140,8 @@ public class WarriorResourceLoader : IResourceLoader
 	private void OnCharacterBundleLoaded( AssetBundle assetBundle )
 	{
 		string warrior = _characterNames[ 0 ];
+		// Cleared so that the finished request's share is not added on top of the count.
+		_www = null;
 
 		BattleResources tempResources = BattleModel.BattleResources;
 		if (tempResources.assetBundles == null)

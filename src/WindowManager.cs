@@ -48,10 +48,11 @@ public class WindowManager : MonoBehaviour {
             }
             return;
         }
-        _currentWindow.Hide();
-        _currentWindow.OnHidden += () => {
-            Destroy(_currentWindow.gameObject);
-            _currentWindow = null;
+        UIWindow closingWindow = _currentWindow;
+        _currentWindow = null;
+        closingWindow.Hide();
+        closingWindow.OnHidden += () => {
+            Destroy(closingWindow.gameObject);
             if (onCloseCompleteCallback != null) {
                 onCloseCompleteCallback();
             }

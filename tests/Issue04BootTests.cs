@@ -1,5 +1,6 @@
 // Issue 4: start the game and boot to the map.
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -46,5 +47,30 @@ public class Issue04BootTests
 
         Assert.Equal(150, GameModel.CurrencyModel.Gold);
         Assert.Contains("1", GameModel.CompletedMapNodes);
+    }
+
+    /// <summary>A load whose progress reads 1 before its own completion callback arrives.</summary>
+    class LateCallbackProfile : ILoadingProfile
+    {
+        public System.Action Complete;
+        public string GetLoadingTargetId() => "late";
+        public bool RequiresLoadingScreen() => true;
+        public void BeginLoad(LoadingScreen loadingScreen, System.Action onLoadComplete) => Complete = onLoadComplete;
+        public float GetLoadingProgress() => 1;
+        public void OnLoadingScreenRemoved() { }
+    }
+
+    [Fact]
+    public void ALoadCompletedByItsFullBarIgnoresItsLateCallback()
+    {
+        TestGame.Boot();
+        int Completed() => TestGame.Log.Split('\n').Count(l => l.Contains("LOAD_COMPLETED") && l.Contains("to=late"));
+        var profile = new LateCallbackProfile();
+        SystemModel.LoadingScreen.Load(profile);
+        TestGame.Until(() => Completed() == 1);
+        profile.Complete();
+        TestGame.Frames(60);
+        Assert.Equal(1, Completed());
+        Assert.Empty(Engine.Errors);
     }
 }

@@ -74,6 +74,19 @@ public class Issue13TutorialTests
     }
 
     [Fact]
+    public void ATutorialLeftAfterItsFirstStepStartsAgainFromItsFirstStep()
+    {
+        TutorialBattle();
+        Assert.Equal(MoveText, Message());
+        TestGame.Run("console SkipBattle");
+        TestGame.Until(() => Application.loadedLevelName == "MetaMap" && GameModel.CurrenGameState == GameState.META_MAP, 3000, true);
+        SystemModel.EventManager.TriggerEvent(new StartBattleEvent("0Tutorial", "1", "new", true));
+        TestGame.Until(() => Application.loadedLevelName == "Battle" && Message() != "", 6000, true);
+        Assert.Equal(MoveText, Message());
+        Assert.True(Shown("ArrowPointer"));
+    }
+
+    [Fact]
     public void LeavingTheBattleBeforeTheFirstStepClearsTheTutorial()
     {
         TestGame.Boot();

@@ -30,7 +30,33 @@ public class Issue14SoundSettingsPartyTests
     }
 
     [Fact]
-    public void EffectsPlayOnTheirOutputsChannelAndAreFoundByUpperCaseNameAfterAFourCharacterPrefix()
+    public void AWarriorThatSetPartyUnlocksKeepsItsStartingLevelAfterARestart()
+    {
+        TestGame.Boot();
+        TestGame.Run(@"console LoadSaveFromJSON {""Unlocked_Party_Members"":""Knight,Archer"",""Warrior_Levels"":""{\""warriors\"":[{\""name\"":\""Knight\"",\""level\"":\""4\"",\""experience\"":\""0\""}]}""}");
+        TestGame.Boot(keepSave: true);
+        TestGame.Run("console SetParty Knight Mage");
+        TestGame.Boot(keepSave: true);
+        var mage = GameModel.PartyModel.ActivePartyMembers[1];
+        Assert.Equal(("Mage", 4, 320), (mage.name, mage.currentLevel, mage.experience));
+    }
+
+    [Fact]
+    public void AWindowClosedTwiceOrReplacedWhileItHidesClosesOnce()
+    {
+        TestGame.Boot();
+        GameModel.SetNodeCompleted("1");
+        TestGame.Run("click PlayButton", "frames 90", "click SettingsButton", "frames 20",
+            "click Settings(Clone)/CloseButton", "click Settings(Clone)/CloseButton", "frames 20");
+        Assert.Null(TestGame.Find("Settings(Clone)"));
+        TestGame.Run("click SettingsButton", "frames 20", "click Settings(Clone)/CloseButton", "click PartyStatusButton", "frames 20");
+        Assert.Null(TestGame.Find("Settings(Clone)"));
+        Assert.NotNull(TestGame.Find("PartyStatus(Clone)"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void EffectsPlayOnTheirOutputsChannelAndAreFoundByUpperCaseNameAfterTheirPrefix()
     {
         TestGame.Boot();
         TestGame.StartBattle("2Cave", "3");
@@ -42,9 +68,10 @@ public class Issue14SoundSettingsPartyTests
         audio.PlaySoundEffect(battle.GetFrontEndSfxFromName("breakable"));
         audio.PlaySoundEffect(battle.GetSpineSfxFromName("VOX_roar"));
         audio.PlaySoundEffect(battle.GetSpineSfxFromName("VOX_step"));
+        audio.PlaySoundEffect(battle.GetSpineSfxFromName("FTST_step"));
         Assert.Equal(new[] { "[audio] UserInterface: ui_battle_lost", "[audio] Generic: battle_breakable", "[audio] SpineVOX: battle_roar",
-            "[audio] SpineFootsteps: battle_step" }, Array.ConvertAll(TestGame.Log.Trim().Split('\n'), l => l.Split(" (")[0]));
-        Assert.Throws<KeyNotFoundException>(() => battle.GetSpineSfxFromName("ROAR"));
+            "[audio] SpineFootsteps: battle_step", "[audio] SpineFootsteps: battle_step" }, Array.ConvertAll(TestGame.Log.Trim().Split('\n'), l => l.Split(" (")[0]));
+        Assert.Throws<KeyNotFoundException>(() => battle.GetSpineSfxFromName("VOX_GROWL"));
         Assert.Throws<KeyNotFoundException>(() => battle.GetFrontEndSfxFromName("Breakable!"));
     }
 }
