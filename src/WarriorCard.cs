@@ -75,7 +75,7 @@ public class WarriorCard : MonoBehaviour {
                 continue;
             }
 
-            if (warriorStats.Experience == 0) {
+            if (warriorStats.Experience == 0 && warriorStats.Level == int.Parse(currentLevelText.text)) {
                 _onAnimationCompleteCallback();
                 continue;
             }

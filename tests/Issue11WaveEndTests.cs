@@ -56,6 +56,20 @@ public class Issue11WaveEndTests
     }
 
     [Fact]
+    public void AWarriorReachingTheLevelCapOnAWinShowsItOnItsCardAndTheWindowGoesOn()
+    {
+        TestGame.Boot();
+        TestGame.Run("console UpdateWarrior Knight 9 880");
+        TestGame.StartBattle("1Forest", "2");
+        TestGame.SkipWave();
+        TestGame.Run("console SkipWave");
+        TestGame.Until(() => TestGame.Find("BattleWon(Clone)") != null, 3000, true);
+        TestGame.Until(() => TestGame.Find("Cards").transform.GetChild(0).Find("Level").GetComponent<Text>().text == "10");
+        Assert.Equal("+20", TestGame.Find("Cards").transform.GetChild(0).Find("ExperienceGained").GetComponent<Text>().text);
+        TestGame.Until(() => Application.loadedLevelName == "MetaMap", 3000, true);
+    }
+
+    [Fact]
     public void APartyDownOffersReviveForGoldWhichReloadsTheWaveOrSurrenderBackToTheMap()
     {
         TestGame.Boot();
