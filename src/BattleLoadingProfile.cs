@@ -142,16 +142,12 @@ public class BattleLoadingProfile : ILoadingProfile
                 assetsToRemove.Add(key);
         }
 
-        // With no bundle dictionary, it returns before removing anything, so unneeded prefabs stay
-        // cached as well.
-        if (BattleModel.BattleResources.assetBundles == null)
-            return;
-
         foreach (string key in assetsToRemove)
         {
             BattleModel.BattleResources.warriorPrefabs.Remove(key);
 
-            if(BattleModel.BattleResources.assetBundles.ContainsKey(key))
+            // With no bundle dictionary, the prefabs came from Resources and there is no bundle to unload.
+            if(BattleModel.BattleResources.assetBundles != null && BattleModel.BattleResources.assetBundles.ContainsKey(key))
             {
                 BattleModel.BattleResources.assetBundles[key].Unload(true);
                 BattleModel.BattleResources.assetBundles.Remove(key);

@@ -187,11 +187,12 @@ public class LoadingScreen : MonoBehaviour
 
         if (!String.IsNullOrEmpty(www.error))
         {
-            // The throw ends the coroutine, so onComplete is never called for this bundle.
-            throw new UnityException(string.Format("WWW download had an error: {0} when downloading {1}", www.error, www.url));
+            // The error is logged and onComplete still runs, with a null bundle, so the loader finishes.
+            Debug.LogError(string.Format("WWW download had an error: {0} when downloading {1}", www.error, www.url));
         }
 
         onComplete(www.assetBundle);
+        www.Dispose();
     }
 
     /// <summary>

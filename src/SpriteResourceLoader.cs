@@ -81,8 +81,8 @@ public class SpriteResourceLoader : IResourceLoader
     private void OnAssetBundleLoaded( AssetBundle assetBundle )
     {
         // Inside the bundle the asset is addressed by its full project path, with the folder part
-        // lowercased but the sprite name left as given.
-        Sprite loadedSprite = assetBundle.LoadAsset(string.Format("assets/resources/{0}/{1}", _path.ToLower(), _spriteName), typeof(Sprite)) as Sprite;
+        // lowercased but the sprite name left as given. A failed download gives no bundle, and no sprite.
+        Sprite loadedSprite = assetBundle == null ? null : assetBundle.LoadAsset(string.Format("assets/resources/{0}/{1}", _path.ToLower(), _spriteName), typeof(Sprite)) as Sprite;
         OnAssetLoaded(loadedSprite);
     }
 }

@@ -55,7 +55,7 @@ public class TutorialView : MonoBehaviour {
 
 		if (_pointer != null) {
 			_pointer.GetComponentInChildren<Animator>().SetTrigger("Vanish");
-			if (immediate) {
+			if (!immediate) {
 				StartCoroutine(DestroyPointer(_pointer));
 			}
 			else {

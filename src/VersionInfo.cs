@@ -36,7 +36,7 @@ public static class VersionInfo
         if (cloudBuildInfo != null)
         {
             var manifest = JSON.Parse(cloudBuildInfo.text);
-            ucBuildId = manifest["bundleId"].Value;
+            ucBuildId = manifest["buildNumber"].Value;
             _versionString = string.Format("{0} : {1}", manifest["scmBranch"].Value, manifest["buildNumber"].Value);
         }
         else

@@ -31,11 +31,11 @@ public class Issue07BattleLoadTests
         var log = TestGame.Log;
         Assert.True(log.IndexOf("BATTLE_STARTED battle=1Forest node=2") < log.IndexOf("trigger ON_WAVE_START") && log.IndexOf("trigger ON_WAVE_START") < log.IndexOf("snapshot LEVEL_WAVE1"), log);
 
-        // The tutorial needs no wolf: the cached knight, archer and goblin are kept; with no bundle
-        // loaded there is no bundle dictionary, so the wolf stays cached too.
+        // The tutorial needs no wolf: the cached knight, archer and goblin are kept and the wolf is
+        // pruned, though no bundle was loaded.
         var knight = BattleModel.BattleResources.warriorPrefabs["Knight"];
         TestGame.StartBattle("0Tutorial", "1");
-        Assert.Equal(new[] { "Archer", "Goblin", "Knight", "Wolf" }, BattleModel.BattleResources.warriorPrefabs.Keys.OrderBy(k => k));
+        Assert.Equal(new[] { "Archer", "Goblin", "Knight" }, BattleModel.BattleResources.warriorPrefabs.Keys.OrderBy(k => k));
         Assert.Same(knight, BattleModel.BattleResources.warriorPrefabs["Knight"]);
         Assert.Equal("Goblin2", At(MatrixType.WARRIOR_MATRIX, 4, 3));
         Assert.Empty(Engine.Errors);
@@ -47,11 +47,9 @@ public class Issue07BattleLoadTests
         TestGame.Boot();
         SystemModel.EventManager.TriggerEvent(new StartBattleEvent("NoSuchBattle", "9", "new", true));
         var clock = Stopwatch.StartNew();
-        while (Engine.Errors.Count == 0 && clock.Elapsed.TotalSeconds < 30) { Engine.Frame(); Thread.Sleep(10); }
+        while (!TestGame.Log.Contains("WWW download had an error") && clock.Elapsed.TotalSeconds < 30) { Engine.Frame(); Thread.Sleep(10); }
 
-        Assert.Contains("WWW download had an error", Engine.Errors.Single().Message);
-        Assert.Contains("AssetBundles/Manifests/nosuchbattle", Engine.Errors[0].Message);
-        Assert.Contains("WWW download had an error", TestGame.Log);
+        Assert.Contains("AssetBundles/Manifests/nosuchbattle", TestGame.Log);
         Assert.NotEqual("Battle", Application.loadedLevelName);
     }
 }

@@ -34,6 +34,7 @@ public class Issue13TutorialTests
         Settle();
         Assert.Equal(DragText, Message());
         Assert.True(Shown("HandPointer"));
+        TestGame.Frames(61);
         Assert.False(Shown("ArrowPointer"));
 
         Engine.Drag(TestGame.Find("ManaBuff(Clone)"), TestGame.Tile(1, 3));

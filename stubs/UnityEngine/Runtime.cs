@@ -156,17 +156,19 @@ namespace UnityEngine
         public void Unload(bool unloadAllLoadedObjects) { destroyed = unloadAllLoadedObjects; }
     }
 
-    /// <summary>A real HTTP GET that reports its error; done once the download ends.</summary>
-    public class WWW : CustomYieldInstruction
+    /// <summary>A real HTTP GET that reports its error; done once the download ends. Dispose cancels it.</summary>
+    public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient Client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
         readonly Task<byte[]> _task;
+        readonly System.Threading.CancellationTokenSource _cancel = new System.Threading.CancellationTokenSource();
 
         public WWW(string url)
         {
             this.url = url;
-            _task = Client.GetByteArrayAsync(Engine.RewriteUrl(url));
+            _task = Client.GetByteArrayAsync(Engine.RewriteUrl(url), _cancel.Token);
         }
+        public void Dispose() { _cancel.Cancel(); _cancel.Dispose(); }
         public static WWW LoadFromCacheOrDownload(string url, int version) => new WWW(url);
 
         public string url { get; }
