@@ -1,7 +1,5 @@
 // Issue 7: load a battle and lay out its board.
-using System.Diagnostics;
 using System.Linq;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -46,8 +44,7 @@ public class Issue07BattleLoadTests
     {
         TestGame.Boot();
         SystemModel.EventManager.TriggerEvent(new StartBattleEvent("NoSuchBattle", "9", "new", true));
-        var clock = Stopwatch.StartNew();
-        while (!TestGame.Log.Contains("WWW download had an error") && clock.Elapsed.TotalSeconds < 30) { Engine.Frame(); Thread.Sleep(10); }
+        TestGame.UntilReal(() => TestGame.Log.Contains("WWW download had an error"));
 
         Assert.Contains("AssetBundles/Manifests/nosuchbattle", TestGame.Log);
         Assert.NotEqual("Battle", Application.loadedLevelName);

@@ -1,8 +1,6 @@
 // Issue 12: event triggers and conversations (wave start, return to map, the debug bootstrap, matching rules).
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -61,8 +59,7 @@ public class Issue12TriggerConversationTests
         GameModel.AddConversationModel(new ConversationModel("Lost", "Nowhere", new List<ConversationLine> { new ConversationLine("Knight", "conv-cave-1") }));
         bool ended = false;
         SystemModel.EventManager.TriggerEvent(new StartConversationEvent("Lost", () => ended = true));
-        var clock = Stopwatch.StartNew();
-        while (string.IsNullOrEmpty(Line()) && clock.Elapsed.TotalSeconds < 30) { Engine.Frame(); Thread.Sleep(10); }
+        TestGame.UntilReal(() => !string.IsNullOrEmpty(Line()));
 
         Assert.Equal("It's darker down here. Light the way, Mage.", Line());
         Assert.Contains("Error: WWW download had an error", TestGame.Log);

@@ -65,6 +65,14 @@ public static class TestGame
         }
     }
 
+    /// <summary>Runs frames paced in real time until the condition holds or 30 seconds pass, for work
+    /// that waits on the network.</summary>
+    public static void UntilReal(Func<bool> condition)
+    {
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        while (!condition() && clock.Elapsed.TotalSeconds < 30) { Engine.Frame(); System.Threading.Thread.Sleep(10); }
+    }
+
     /// <summary>Starts a battle as the map's Go does and plays on (through conversations) to the player's turn.</summary>
     public static void StartBattle(string battleId, string nodeId)
     {
