@@ -60,9 +60,9 @@ public class BattleLostWindow : UIWindow {
 	// Robbing gold, using a over time decrement
 	// Keep updating till the shown gold reaches the remaining gold.
 	private void AnimateGold() {
-		int goldText = int.Parse(this.goldText.text);
-		if (goldText > GameModel.CurrencyModel.Gold) {
-			this.goldText.text = (goldText - _goldDecrement).ToString();
+		int shownGold = int.Parse(this.goldText.text);
+		if (shownGold > GameModel.CurrencyModel.Gold) {
+			this.goldText.text = (shownGold - _goldDecrement).ToString();
 			_goldDecrement += _goldDecrement;
 		}
 		else {

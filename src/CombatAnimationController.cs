@@ -370,22 +370,22 @@ public class CombatAnimationController : ICombatAnimationController
 	/// <returns></returns>
 	private bool CanDropBuff()
 	{
-		bool playersDead = false;
-		bool enemiesDead = false;
+		bool playersAlive = false;
+		bool enemiesAlive = false;
 		bool lastBoss = BattleModel.CurrentWave == BattleModel.TotalWaves - 1;
 
 		foreach (WarriorView player in BattleModel.Players)
 		{
 			if (player.Stats.Health > 0)
-				playersDead = true;
+				playersAlive = true;
 		}
 
 		foreach (WarriorView enemy in BattleModel.Enemies)
 		{
 			if (enemy.Stats.Health > 0)
-				enemiesDead = true;
+				enemiesAlive = true;
 		}
 
-		return playersDead && !(!enemiesDead && lastBoss);
+		return playersAlive && !(!enemiesAlive && lastBoss);
 	}
 }

@@ -40,9 +40,9 @@ public class GoldGroup : MonoBehaviour {
     // Visual incrementing of the amount of gold rewarded to the player.
     // Also invokes the on gold increment animation callback so that the other events can start processing.
     private void IncrementGold() {
-        int goldText = int.Parse(this.goldText.text);
-        if (goldText < GameModel.CurrencyModel.Gold) {
-            this.goldText.text = (goldText + _goldIncrement).ToString();
+        int shownGold = int.Parse(this.goldText.text);
+        if (shownGold < GameModel.CurrencyModel.Gold) {
+            this.goldText.text = (shownGold + _goldIncrement).ToString();
             _goldIncrement += _goldIncrement;
         }
         else {

@@ -48,19 +48,19 @@ public class PartyModel
 
     public void AddPartyMember(string warriorName, bool persist = true)
     {
-        bool containsPartyMember = true;
+        bool isNewPartyMember = true;
         foreach (PartyMember unlockedMembers in UnlockedPartyMembers)
         {
             if (unlockedMembers.name == warriorName)
             {
-                containsPartyMember = false;
+                isNewPartyMember = false;
                 if (ActivePartyMembers.Count < 3 && !ActivePartyMembers.Contains(unlockedMembers))
                 {
                     ActivePartyMembers.Add(unlockedMembers);
                 }
             }
         }
-        if (containsPartyMember)
+        if (isNewPartyMember)
         {
             int level = CalculateStartingLevel();
             PartyMember partyMember = AddUnlockedWarrior(warriorName, level, CalculateStartingExperience(level),false);

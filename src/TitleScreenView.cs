@@ -164,11 +164,11 @@ public class TitleScreenView : MonoBehaviour
             }
         }
 
-        var texts_2 = GetComponentsInChildren<Text>();
+        var allTexts = GetComponentsInChildren<Text>();
 
-        for(var i = 0; i < texts_2.Length; ++i)
+        for(var i = 0; i < allTexts.Length; ++i)
         {
-            texts_2[i].DOFade(0f, UI_FADE_SPEED);
+            allTexts[i].DOFade(0f, UI_FADE_SPEED);
         }
     }
 

@@ -196,8 +196,8 @@ public class WarriorView : MonoBehaviour, ITileView
     {
         foreach (HighlightTileView tile in BattleModel.Highlights)
         {
-            SpriteRenderer float_renderer = tile.GetComponentInChildren<SpriteRenderer>();
-            Bounds bounds = float_renderer.bounds;
+            SpriteRenderer tileRenderer = tile.GetComponentInChildren<SpriteRenderer>();
+            Bounds bounds = tileRenderer.bounds;
             if(bounds.Contains(pos))
             {
                 return tile;
