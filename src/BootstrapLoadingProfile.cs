@@ -49,7 +49,7 @@ public class BootstrapLoadingProfile : ILoadingProfile
 
         // Adds one slot for the final scene load: four steps give 5 slots of 0.2 each.
         _itemsToLoad = _bootstrapSequence.Count + 1;
-        _progressPerItem = (float)1 / _itemsToLoad;
+        _progressPerItem = 1f / _itemsToLoad;
 
         // Only the head is started; it is removed once it finishes, not before.
         _bootstrapSequence[0].Invoke();

@@ -158,7 +158,7 @@ public static class BuffDragHandler
 		if (_selectedBuff.BuffValues.healPercent > 0)
 		{
 			var healAmount = string.Format("+{0}", Mathf.RoundToInt(targetWarrior.Stats.MaxHealth * _selectedBuff.BuffValues.healPercent));
-			_battleUIView.AnimateDamageText(new TextAnimationParams(targetWarrior, healAmount.ToString(), TextAnimType.Restored), () =>
+			_battleUIView.AnimateDamageText(new TextAnimationParams(targetWarrior, healAmount, TextAnimType.Restored), () =>
 			{
 			});
 			ConsumeBuff(targetWarrior, true);

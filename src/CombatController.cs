@@ -343,9 +343,7 @@ public class CombatController
 	/// <returns></returns>
 	private string GetSpecialAnimationName(WarriorView attacker, string suffix)
 	{
-		string animationName = SpineAnimationUtils.GetAnimationName(attacker, "special_execute", attacker.SkeletonAnimation.initialSkinName, suffix);
-
-        return animationName;
+		return SpineAnimationUtils.GetAnimationName(attacker, "special_execute", attacker.SkeletonAnimation.initialSkinName, suffix);
 	}
 
 	#endregion

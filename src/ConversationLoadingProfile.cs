@@ -30,7 +30,7 @@ public class ConversationLoadingProfile : ILoadingProfile
         _itemsToLoad = 1;
         _itemsLoaded = 0;
 
-        _progressPerItem = (float)1 / _itemsToLoad;
+        _progressPerItem = 1f / _itemsToLoad;
     }
 
     #region ILoadingProfile implementation

@@ -48,7 +48,7 @@ public static class LocalizationManager
 		{
 			if( _localizedEntries[ i ][ key ] != null )
 			{
-				return ( string )_localizedEntries[ i ][ key ];
+				return _localizedEntries[ i ][ key ];
 			}
 		}
 

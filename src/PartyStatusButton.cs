@@ -15,7 +15,7 @@ public class PartyStatusButton : BaseButton {
     }
 
     private void Update () {
-        var activate = GameModel.CurrenGameState == GameState.META_MAP ? true : false;
+        var activate = GameModel.CurrenGameState == GameState.META_MAP;
         _buttonComponent.image.enabled = activate;
     }
 }

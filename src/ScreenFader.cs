@@ -87,7 +87,7 @@ public class ScreenFader : MonoBehaviour
         _animating = true;
 		_alphaIncrement = -_transitionSpeed;
 		_alphaTarget = 0f;
-		_onTransitionComplete = () => { if( onFadeOutComplete != null ) { onFadeOutComplete( this ); } }; ;
+		_onTransitionComplete = () => { if( onFadeOutComplete != null ) { onFadeOutComplete( this ); } };
     }
 
 	private void Update()

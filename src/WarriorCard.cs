@@ -126,8 +126,6 @@ public class WarriorCard : MonoBehaviour {
             return 0;
         }
         float experienceThreshold = BattleUtils.CalculateLevelExperienceThreshold(level);
-        float fill = experience / experienceThreshold;
-
-        return fill;
+        return experience / experienceThreshold;
     }
 }

@@ -55,7 +55,7 @@ public class WarriorStatusBar : MonoBehaviour
 
 		// Health is held as a 0 to 1 fraction and used directly as the bar's x scale; for example,
 		// 30 of 120 gives 0.25.
-		_currentHealth = (float)_warriorView.Stats.Health/(float)_warriorView.Stats.MaxHealth;
+		_currentHealth = (float)_warriorView.Stats.Health/_warriorView.Stats.MaxHealth;
 
 		SetHealthBarPositions( _currentHealth, _currentHealth );
 		SetManaPoints( _currentMana );
@@ -81,7 +81,7 @@ public class WarriorStatusBar : MonoBehaviour
 
 		// A positive healthChange is damage: with 120 max health and a current fraction of 0.5, a
 		// change of 30 subtracts 0.25 and leaves 0.25.
-		float health = (float)healthChange/(float)_warriorView.Stats.MaxHealth;
+		float health = (float)healthChange/_warriorView.Stats.MaxHealth;
 
 		_currentHealth = Mathf.Clamp( _currentHealth - health, 0, 1);
 		// The solid bar jumps to the new value, while transitionBar starts at the old value and

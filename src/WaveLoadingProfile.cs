@@ -54,7 +54,7 @@ public class WaveLoadingProfile : ILoadingProfile
         _loadingScreen = loadingScreen;
         _onLoadComplete = onLoadComplete;
 
-        _progressPerItem = (float)1 / ITEMS_TO_LOAD;
+        _progressPerItem = 1f / ITEMS_TO_LOAD;
 
         LoadBattleScene();
     }
