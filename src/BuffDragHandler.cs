@@ -218,7 +218,7 @@ public static class BuffDragHandler
 	{
 		_selectedBuff.StopDragging();
 		_selectedBuff.transform.DOMove(_startPosition, 0.1f);
-		_selectedBuff.transform.DOScale(new Vector3(1f, 1f, 1f), 0.1f);
+		_selectedBuff.transform.DOScale(Vector3.one, 0.1f);
 		_selectedBuff = null;
 		IsDragging = false;
 		DisableEnemyColliders();

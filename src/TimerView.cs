@@ -75,7 +75,7 @@ public class TimerView : MonoBehaviour
 
 		if(_timerImage.fillAmount <= 0.35f + Mathf.Epsilon)
 		{
-			_timerImage.color = Color.Lerp(timerBarColor, new Color(1f, 0f, 0f, 1f), lerpTime);
+			_timerImage.color = Color.Lerp(timerBarColor, Color.red, lerpTime);
 			// lerpTime grows by one per LERP_DURATION seconds, so the bar is fully red one second
 			// after crossing the threshold.
 			lerpTime += (Time.deltaTime / LERP_DURATION);
