@@ -1,4 +1,4 @@
-// Short examples for first-commit parts that no scene holds (or that no job calls), started by the
+// Short examples for the game's parts that no scene holds (or that no job calls), started by the
 // player's `example NAME ARGS...` command in whatever scene is loaded.
 using System;
 using System.Collections;

@@ -1,9 +1,9 @@
-// Issue 13: the tutorial of the tutorial battle, its one-shot save and the rules its steps rest on.
+// The tutorial of the tutorial battle, its one-shot save and the rules its steps rest on.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue13TutorialTests
+public class TutorialTests
 {
     const string MoveText = "Tap the Archer, then a glowing tile to move.";
     const string DragText = "Drag the buff onto the Archer, then attack a goblin with her special.";

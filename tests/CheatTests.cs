@@ -1,11 +1,11 @@
-// Issue 15: the debug console's cheats, one family a test, typed through the console stand-in into the
-// first-commit Cheats. TestS3Battle and LoadS3Warriors need a server and are played in the player only.
+// The debug console's cheats, one family a test, typed through the console stand-in into
+// Cheats. TestS3Battle and LoadS3Warriors need a server and are played in the player only.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue15CheatTests
+public class CheatTests
 {
     static string Cheat(string line)
     {

@@ -1,10 +1,10 @@
-// Issue 10: the enemy turn.
+// The enemy turn.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue10EnemyTurnTests
+public class EnemyTurnTests
 {
     static int Distance(WarriorView a, WarriorView b) => BattleUtils.Distance(a.CurrentGridPos, b.CurrentGridPos);
 

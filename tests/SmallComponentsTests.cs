@@ -1,9 +1,9 @@
-// Issue 17: the small components the scenes use, through the player's examples where no scene holds them.
+// The small components the scenes use, through the player's examples where no scene holds them.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue17SmallComponentsTests
+public class SmallComponentsTests
 {
     static string[] Lines() => TestGame.Log.Split('\n').Select(l => l.Trim()).ToArray();
 

@@ -1,9 +1,9 @@
-// Issue 6: the map's node states and the level detail pop-up, from a save with node "1" completed.
+// The map's node states and the level detail pop-up, from a save with node "1" completed.
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue06MapTests
+public class MapTests
 {
     static string Text(string path) => TestGame.Find(path).GetComponent<Text>().text;
 

@@ -1,10 +1,10 @@
-// Issue 8: the player's turn (select, move, attack, breakables, traps, end of turn).
+// The player's turn (select, move, attack, breakables, traps, end of turn).
 using System.Linq;
 using PathFinding;
 using UnityEngine;
 using Xunit;
 
-public class Issue08PlayerTurnTests
+public class PlayerTurnTests
 {
     static TurnController Turn => TestGame.Get<TurnController>(Object.FindObjectOfType<BattleEngine>(), "_turnController");
     static void Settle() => TestGame.Until(() => Turn.CanTouch);

@@ -1,9 +1,9 @@
-// Issue 5: the title screen's two Play paths through the first-commit TitleScreenView.
+// The title screen's two Play paths through TitleScreenView.
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-public class Issue05TitleScreenTests
+public class TitleScreenTests
 {
     [Fact]
     public void ANewPlayersPlayStartsTheTutorialBattleOnce()

@@ -1,10 +1,10 @@
-// Issue 14: sound, music, the settings window and the party status window.
+// Sound, music, the settings window and the party status window.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
-public class Issue14SoundSettingsPartyTests
+public class SoundSettingsPartyTests
 {
     [Fact]
     public void MuteAndPartyChoicesAreSavedAndABattleStartsItsWaveMusic()

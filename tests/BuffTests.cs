@@ -1,9 +1,9 @@
-// Issue 9: buffs and status effects.
+// Buffs and status effects.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue09BuffTests
+public class BuffTests
 {
     static GameObject Bar => TestGame.Find("BuffGroup");
 

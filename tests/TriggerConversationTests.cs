@@ -1,11 +1,11 @@
-// Issue 12: event triggers and conversations (wave start, return to map, the debug bootstrap, matching rules).
+// Event triggers and conversations (wave start, return to map, the debug bootstrap, matching rules).
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue12TriggerConversationTests
+public class TriggerConversationTests
 {
     static string Line() => TestGame.Find("ConversationView/Line")?.GetComponent<Text>().text;
     static string Speaker() => TestGame.Find("ConversationView/Speaker").GetComponent<Text>().text;

@@ -1,10 +1,10 @@
-// Issue 11: waves, winning and losing a battle.
+// Waves, winning and losing a battle.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-public class Issue11WaveEndTests
+public class WaveEndTests
 {
     static string Text(string path) => TestGame.Find(path).GetComponent<Text>().text;
 

@@ -1,9 +1,9 @@
-// Issue 7: load a battle and lay out its board.
+// Load a battle and lay out its board.
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue07BattleLoadTests
+public class BattleLoadTests
 {
     static string At(MatrixType type, int x, int y) => (BattleModel.GridController.GetMatrixByType(type)[y][x] as Component)?.name;
 

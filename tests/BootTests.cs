@@ -1,10 +1,10 @@
-// Issue 4: start the game and boot to the map.
+// Start the game and boot to the map.
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class Issue04BootTests
+public class BootTests
 {
     [Fact]
     public void BootsThroughBootstrapToTheTitleWithDataAndANewSave()

@@ -1,4 +1,4 @@
-// Issue 16: the HTTP handlers and the keep-alive client, through the player's example.
+// The HTTP handlers and the keep-alive client, through the player's example.
 using System;
 using System.Linq;
 using System.Net;
@@ -9,7 +9,7 @@ using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
-public class Issue16HttpTests
+public class HttpTests
 {
     [Fact]
     public async Task TheExampleServesBothHandlersAndKeepAliveLogsThreeStatusesPerRun()
